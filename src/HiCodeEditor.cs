@@ -1,0 +1,29 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+
+namespace LanbeZa.UI.Blazor.Components;
+
+/// <summary>
+/// Renders the code editor as a form field around a plain textarea, which stays the named form
+/// input, plus an empty hidden surface element and localized editor labels exposed as data
+/// attributes on the root.
+/// </summary>
+public class HiCodeEditor : HiEditorBase
+{
+    /// <summary>
+    /// Keep this in step with the data-hi-editor-kind value written on the root element.
+    /// </summary>
+    protected override string EditorKind => "code";
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    {
+        // The root takes Id plus "-root" so that the bare Id stays on the textarea, which the form
+        // field receives as its InputId.
+        __builder.OpenElement(0,"div");__builder.AddAttribute(1,"id",Id+"-root");__builder.AddAttribute(2,"class","hi-editor hi-editor-code");__builder.AddAttribute(3,"data-hi-csp-nonce",CspNonce);__builder.AddAttribute(4,"data-hi-bold",Text("EditorBold"));__builder.AddAttribute(5,"data-hi-italic",Text("EditorItalic"));__builder.AddAttribute(6,"data-hi-underline",Text("EditorUnderline"));__builder.AddAttribute(7,"data-hi-list",Text("EditorList"));__builder.AddAttribute(8,"data-hi-editor-unavailable",Text("EditorUnavailable"));__builder.AddAttribute(9,"data-hi-editor-invalid",Text("EditorInvalid"));__builder.AddAttribute(10,"data-hi-editor-kind","code");
+        // aria-invalid is lowercased because bool.ToString gives "True" or "False"; it becomes
+        // "true" whenever any message exists.
+        __builder.OpenComponent<HiFormField>(11);__builder.AddComponentParameter(12,"InputId",Id);__builder.AddComponentParameter(13,"Label",Label);__builder.AddComponentParameter(14,"Hint",Hint);__builder.AddComponentParameter(15,"Required",Required);__builder.AddComponentParameter(16,"Errors",Messages.ToArray());__builder.AddAttribute(17,"ChildContent",(RenderFragment)(__builder2=>{__builder2.OpenElement(18,"textarea");__builder2.AddAttribute(19,"id",Id);__builder2.AddAttribute(20,"name",FieldName);__builder2.AddAttribute(21,"class","hi-input hi-editor-fallback");__builder2.AddAttribute(22,"rows","8");__builder2.AddAttribute(23,"maxlength",MAX_DOCUMENT_LENGTH);__builder2.AddAttribute(24,"disabled",Disabled);__builder2.AddAttribute(25,"readonly",ReadOnly);__builder2.AddAttribute(26,"required",Required);__builder2.AddAttribute(27,"aria-describedby",DescriptionIds);__builder2.AddAttribute(28,"aria-invalid",Messages.Any().ToString().ToLowerInvariant());__builder2.AddAttribute(29,"value",CurrentValueAsString);__builder2.AddAttribute(30,"onchange",EventCallback.Factory.Create<ChangeEventArgs>(this,ChangeAsync));__builder2.AddContent(31,CurrentValueAsString);__builder2.CloseElement();}));__builder.CloseComponent();
+        // The surface starts hidden, and the feedback paragraph is an initially empty status
+        // region.
+        __builder.OpenElement(32,"div");__builder.AddAttribute(33,"id",Id+"-surface");__builder.AddAttribute(34,"class","hi-editor-surface");__builder.AddAttribute(35,"hidden");__builder.CloseElement();__builder.AddMarkupContent(36,"<p class=\"hi-editor-feedback\" role=\"status\"></p>");__builder.CloseElement();
+    }
+}
