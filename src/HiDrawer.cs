@@ -21,7 +21,7 @@ public class HiDrawer : HiComponentBase
     /// <summary>Gets or sets <c>start</c> or <c>end</c> attachment.</summary>
     [Parameter] public string Position { get; set; } = "end";
     /// <summary>Gets or sets the standard size.</summary>
-    [Parameter] public HiSize Size { get; set; } = HiSize.Md;
+    [Parameter] public HiSize Size { get; set; } = HiSize.Medium;
     /// <summary>Receives visible-state changes and remains compatible with legacy bindings.</summary>
     [Parameter] public EventCallback<bool> Changed { get; set; }
     /// <summary>Gets or sets drawer content.</summary>
@@ -48,8 +48,8 @@ public class HiDrawer : HiComponentBase
     {
         __builder.OpenComponent<HiDialog>(0);
         __builder.AddComponentParameter(1, "Id", Id);
-        // For example, Position "start" with HiSize.Md gives "hi-drawer hi-drawer-start
-        // hi-drawer-md " followed by Class.
+        // For example, Position "start" with HiSize.Medium gives "hi-drawer hi-drawer-start
+        // hi-drawer-medium " followed by Class.
         __builder.AddComponentParameter(2, "Class", $"hi-drawer hi-drawer-{Position} hi-drawer-{Size.ToString().ToLowerInvariant()} {Class}");
         // A fresh request carrying only Title is built on each render. No Completed or Execute is
         // passed, so state returns only through OpenChanged.
