@@ -26,7 +26,7 @@ public class HiConfirmDialog : HiComponentBase
         Severity = HiSeverity.None,
         Actions = Request.Actions.Count > 0 ? Request.Actions : new HiDialogAction[]
         {
-            new() { Id = "cancel", Label = Text("Cancel"), Kind = HiDialogActionKind.Secondary },
+            new() { Id = "cancel", Label = Text("Cancel"), Kind = HiDialogActionKind.Cancel },
             new() { Id = "confirm", Label = Text("Confirm"), Kind = HiDialogActionKind.Primary }
         }
     };
