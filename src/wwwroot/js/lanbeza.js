@@ -7,9 +7,7 @@ const $ = (id) => document.getElementById(id);
 // A lost circuit or disposed reference rejects; there is nobody left to tell, so it is swallowed.
 const call = (ref, name, ...args) => ref.invokeMethodAsync(name, ...args).catch(() => {});
 
-export function focusElement(id) {
-  $(id)?.focus();
-}
+export function focusElement(id) { $(id)?.focus(); }
 
 export async function copyText(text) {
   try {
@@ -17,12 +15,12 @@ export async function copyText(text) {
     return true;
   } catch {
     // Fallback for insecure contexts or a refused permission.
-    const area = Object.assign(document.createElement("textarea"), { value: text ?? "" });
-    area.setAttribute("readonly", "");
+    const area = Object.assign(document.createElement("textarea"), { value: text ?? "", readOnly: true });
+    const focused = document.activeElement;
     area.style.cssText = "position:fixed;top:-1000px;opacity:0";
     document.body.append(area);
     area.select();
-    try { return document.execCommand("copy"); } catch { return false; } finally { area.remove(); }
+    try { return document.execCommand("copy"); } catch { return false; } finally { area.remove(); focused?.focus?.(); }
   }
 }
 
@@ -37,14 +35,11 @@ export function createDialog(id, ref) {
   const el = $(id);
   let open = false, busy = false;
   // Escape raises cancel; the dialog stays open until .NET answers with update(false).
-  function onCancel(e) {
-    e.preventDefault();
-    if (!busy) call(ref, "DismissAsync");
-  }
-  // The browser may still close it (e.g. repeated Escape without user activation); report that.
-  function onClose() {
-    if (open && !busy) call(ref, "DismissAsync");
-  }
+  function onCancel(e) { e.preventDefault(); if (!busy) call(ref, "DismissAsync"); }
+  // The browser may still close it (e.g. repeated Escape without user activation): report that,
+  // or reopen it while busy, since .NET ignores dismissal then.
+  function onClose() { if (open) busy ? setTimeout(reopen) : call(ref, "DismissAsync"); }
+  function reopen() { if (open && !el.open && el.isConnected) el.showModal(); }
   el.addEventListener("cancel", onCancel);
   el.addEventListener("close", onClose);
   return {
@@ -164,15 +159,11 @@ export function createSplitPanel(id, ref) {
   let size = 40, dragging = false;
   const masterFirst = () => master.getBoundingClientRect().left <= detail.getBoundingClientRect().left;
   function apply(v) {
-    size = v;
-    root.style.setProperty("--hi-split-size", v + "%");
-    sep.setAttribute("aria-valuenow", String(v));
+    size = v; root.style.setProperty("--hi-split-size", v + "%"); sep.setAttribute("aria-valuenow", String(v));
   }
   function onDown(e) {
     if (e.button !== 0) return;
-    dragging = true;
-    sep.setPointerCapture(e.pointerId);
-    e.preventDefault();
+    dragging = true; sep.setPointerCapture(e.pointerId); e.preventDefault();
   }
   function onMove(e) {
     if (!dragging) return;
@@ -180,19 +171,13 @@ export function createSplitPanel(id, ref) {
     const x = masterFirst() ? e.clientX - r.left : r.right - e.clientX;
     apply(clamp((x / r.width) * 100));
   }
-  function onUp() {
-    if (!dragging) return;
-    dragging = false;
-    call(ref, "ResizedAsync", size);
-  }
+  function onUp() { if (dragging) { dragging = false; call(ref, "ResizedAsync", size); } }
   function onKey(e) {
     const step = e.shiftKey ? 10 : 5, dir = masterFirst() ? 1 : -1;
     const next = { ArrowLeft: size - step * dir, ArrowRight: size + step * dir,
       ArrowUp: size + step, ArrowDown: size - step, Home: 20, End: 80 }[e.key];
     if (next === undefined) return;
-    e.preventDefault();
-    apply(clamp(next));
-    call(ref, "ResizedAsync", size);
+    e.preventDefault(); apply(clamp(next)); call(ref, "ResizedAsync", size);
   }
   sep.addEventListener("pointerdown", onDown);
   sep.addEventListener("pointermove", onMove);
@@ -228,17 +213,20 @@ export function createEditor(id, kind, ref) {
   // No Monaco or CodeMirror is bundled: the textarea #{id} stays the editor for both kinds
   // ("code" and "rich"), the hidden #{id}-surface stays hidden, and "enhance" has no effect.
   const el = $(id);
-  let sent = null;
-  function onInput() { sent = el.value; call(ref, "EditedAsync", el.value); }
+  const sent = new Set(); // values reported but maybe not yet echoed back by .NET
+  function onInput() {
+    sent.add(el.value);
+    if (sent.size > 50) sent.delete(sent.values().next().value);
+    call(ref, "EditedAsync", el.value);
+  }
   el.addEventListener("input", onInput);
   if (kind === "code") el.spellcheck = false;
   return {
     update(value, readOnly, disabled, language, enhance) {
-      // An echo of an edit already sent must not overwrite newer typing.
-      if (value !== el.value && value !== sent) el.value = value;
-      el.readOnly = readOnly;
-      el.disabled = disabled;
-      el.dataset.hiLanguage = language ?? "text";
+      // A late echo of an earlier edit must not overwrite newer typing; other values are written.
+      if (value === el.value) sent.clear();
+      else if (!sent.has(value)) { el.value = value; sent.clear(); }
+      el.readOnly = readOnly; el.disabled = disabled; el.dataset.hiLanguage = language ?? "text";
     },
     destroy() { el.removeEventListener("input", onInput); },
   };
@@ -246,7 +234,7 @@ export function createEditor(id, kind, ref) {
 
 // ---- charts -------------------------------------------------------------------------------
 const PALETTE = ["#2563eb", "#16a34a", "#ea580c", "#9333ea", "#dc2626", "#0891b2", "#ca8a04", "#db2777"];
-const color = (i, options) => (options?.colors ?? PALETTE)[i % (options?.colors ?? PALETTE).length];
+const color = (i) => PALETTE[i % PALETTE.length];
 const nums = (data) => (data?.series ?? []).flatMap((s) => s.values ?? []).filter(Number.isFinite);
 
 function formatValue(v, format) {
@@ -257,7 +245,7 @@ function formatValue(v, format) {
     : v.toLocaleString(undefined, digits);
 }
 
-function drawLines(ctx, w, h, data, options, { pad = 24, axes = true, area = false, only = null } = {}) {
+function drawLines(ctx, w, h, data, { pad = 24, axes = true, area = false, only = null } = {}) {
   const all = nums(data), n = data.labels?.length ?? 0;
   if (!all.length || !n) return;
   const min = Math.min(0, ...all), max = Math.max(...all), span = max - min || 1;
@@ -268,9 +256,7 @@ function drawLines(ctx, w, h, data, options, { pad = 24, axes = true, area = fal
     ctx.beginPath(); ctx.moveTo(pad, pad); ctx.lineTo(pad, h - pad); ctx.lineTo(w - pad, h - pad); ctx.stroke();
   }
   (only ? data.series.slice(0, only) : data.series).forEach((s, si) => {
-    ctx.strokeStyle = ctx.fillStyle = color(si, options);
-    ctx.lineWidth = 2;
-    ctx.beginPath();
+    ctx.strokeStyle = ctx.fillStyle = color(si); ctx.lineWidth = 2; ctx.beginPath();
     let drawing = false; // a null value breaks the line
     s.values.forEach((v, i) => {
       if (!Number.isFinite(v)) { drawing = false; return; }
@@ -293,14 +279,14 @@ function drawLines(ctx, w, h, data, options, { pad = 24, axes = true, area = fal
   });
 }
 
-function drawBars(ctx, w, h, data, options, pad = 24) {
+function drawBars(ctx, w, h, data, pad = 24) {
   const all = nums(data), n = data.labels?.length ?? 0, k = data.series.length;
   if (!all.length || !n) return;
   const min = Math.min(0, ...all), max = Math.max(0, ...all), span = max - min || 1;
   const y = (v) => h - pad - ((v - min) / span) * (h - 2 * pad);
   const group = (w - 2 * pad) / n, bar = (group * 0.8) / k;
   data.series.forEach((s, si) => {
-    ctx.fillStyle = color(si, options);
+    ctx.fillStyle = color(si);
     s.values.forEach((v, i) => {
       if (!Number.isFinite(v)) return;
       const top = Math.min(y(v), y(0));
@@ -309,7 +295,7 @@ function drawBars(ctx, w, h, data, options, pad = 24) {
   });
 }
 
-function drawPie(ctx, w, h, data, options, hole) {
+function drawPie(ctx, w, h, data, hole) {
   const values = (data.series[0]?.values ?? []).map((v) => (Number.isFinite(v) && v > 0 ? v : 0));
   const total = values.reduce((a, b) => a + b, 0);
   if (!total) return;
@@ -317,7 +303,7 @@ function drawPie(ctx, w, h, data, options, hole) {
   let start = -Math.PI / 2;
   values.forEach((v, i) => {
     const end = start + (v / total) * Math.PI * 2;
-    ctx.fillStyle = color(i, options);
+    ctx.fillStyle = color(i);
     ctx.beginPath(); ctx.moveTo(cx, cy); ctx.arc(cx, cy, r, start, end); ctx.closePath(); ctx.fill();
     start = end;
   });
@@ -328,9 +314,9 @@ function drawPie(ctx, w, h, data, options, hole) {
   }
 }
 
-function drawGauge(ctx, w, h, data, options, text) {
+function drawGauge(ctx, w, h, data, text) {
   const v = data.series[0]?.values?.find(Number.isFinite);
-  const min = options?.min ?? 0, max = options?.max ?? 100;
+  const min = 0, max = 100;
   const cx = w / 2, cy = h * 0.6, r = Math.max(4, Math.min(w / 2, h * 0.55) - 10);
   const from = Math.PI * 0.75, sweep = Math.PI * 1.5;
   ctx.lineWidth = Math.max(4, r * 0.2); ctx.lineCap = "round";
@@ -338,19 +324,18 @@ function drawGauge(ctx, w, h, data, options, text) {
   ctx.beginPath(); ctx.arc(cx, cy, r, from, from + sweep); ctx.stroke();
   if (v === undefined) return;
   const share = Math.min(1, Math.max(0, (v - min) / (max - min || 1)));
-  ctx.strokeStyle = color(0, options);
+  ctx.strokeStyle = color(0);
   ctx.beginPath(); ctx.arc(cx, cy, r, from, from + sweep * share); ctx.stroke();
-  ctx.fillStyle = text;
-  ctx.textAlign = "center"; ctx.textBaseline = "middle"; ctx.font = `${Math.round(r * 0.35)}px sans-serif`;
+  ctx.fillStyle = text; ctx.textAlign = "center"; ctx.textBaseline = "middle"; ctx.font = `${Math.round(r * 0.35)}px sans-serif`;
   ctx.fillText(formatValue(v, data.format) + (data.unit ? " " + data.unit : ""), cx, cy);
 }
 
-function drawHeatmap(ctx, w, h, data, options) {
+function drawHeatmap(ctx, w, h, data) {
   const all = nums(data), rows = data.series.length, cols = data.labels?.length ?? 0;
   if (!all.length || !cols) return;
   const min = Math.min(...all), span = Math.max(...all) - min || 1;
   const cw = w / cols, ch = h / rows;
-  ctx.fillStyle = color(0, options);
+  ctx.fillStyle = color(0);
   data.series.forEach((s, r) => s.values.forEach((v, c) => {
     if (c >= cols) return;
     ctx.globalAlpha = Number.isFinite(v) ? 0.15 + 0.85 * ((v - min) / span) : 0.04;
@@ -359,11 +344,12 @@ function drawHeatmap(ctx, w, h, data, options) {
   ctx.globalAlpha = 1;
 }
 
-export function createChart(canvasId, kind, data, options) {
+// The options (HiChartOptions) carry nothing that the drawings read.
+export function createChart(canvasId, kind, data) {
   const canvas = $(canvasId), ctx = canvas.getContext("2d");
   // The canvas fills its wrapper's width; its CSS height at creation (default 150px) is kept.
-  if (!canvas.style.width) canvas.style.width = "100%";
   if (!canvas.style.height) canvas.style.height = (canvas.clientHeight || 150) + "px";
+  if (!canvas.style.width) canvas.style.width = "100%";
   function draw() {
     const dpr = window.devicePixelRatio || 1, w = canvas.clientWidth || 300, h = canvas.clientHeight || 150;
     canvas.width = Math.round(w * dpr); canvas.height = Math.round(h * dpr);
@@ -373,14 +359,14 @@ export function createChart(canvasId, kind, data, options) {
     ctx.fillStyle = text;
     if (!data?.series?.length) return;
     switch (kind) {
-      case "line": return drawLines(ctx, w, h, data, options);
-      case "timeseries": return drawLines(ctx, w, h, data, options, { area: true });
-      case "sparkline": return drawLines(ctx, w, h, data, options, { pad: 3, axes: false, only: 1 });
-      case "bar": return drawBars(ctx, w, h, data, options);
-      case "pie": return drawPie(ctx, w, h, data, options, false);
-      case "doughnut": return drawPie(ctx, w, h, data, options, true);
-      case "gauge": return drawGauge(ctx, w, h, data, options, text);
-      case "heatmap": return drawHeatmap(ctx, w, h, data, options);
+      case "line": return drawLines(ctx, w, h, data);
+      case "timeseries": return drawLines(ctx, w, h, data, { area: true });
+      case "sparkline": return drawLines(ctx, w, h, data, { pad: 3, axes: false, only: 1 });
+      case "bar": return drawBars(ctx, w, h, data);
+      case "pie": return drawPie(ctx, w, h, data, false);
+      case "doughnut": return drawPie(ctx, w, h, data, true);
+      case "gauge": return drawGauge(ctx, w, h, data, text);
+      case "heatmap": return drawHeatmap(ctx, w, h, data);
     }
   }
   let lastWidth = canvas.clientWidth;
@@ -390,7 +376,7 @@ export function createChart(canvasId, kind, data, options) {
   resize.observe(canvas);
   draw();
   return {
-    update(newData, newOptions) { data = newData; options = newOptions; draw(); },
+    update(newData) { data = newData; draw(); },
     destroy() { resize.disconnect(); },
   };
 }
