@@ -26,6 +26,10 @@ public class LocalizationTests : BunitContext
                 field.Find("button").TextContent, panel.Find("section").GetAttribute("aria-label")!, panel.Find("p").TextContent];
         }
         Assert.Equal(["de:WeekCalendar", "de:PreviousWeek", "de:Today", "de:NextWeek", "de:NoEvents", "de:Unscheduled", "de:ShowPassword", "de:Notifications", "de:NoData"], Texts(new GermanTexts()));
+        // A cascaded service also reaches the components that others render inside them.
+        var cascaded = Render<Microsoft.AspNetCore.Components.CascadingValue<IHiLocalizationService>>(p => p.Add(x => x.Value, new GermanTexts())
+            .AddChildContent<HiNotificationPanel>(q => q.Add(x => x.Items, [new NotificationItem { Id = "n1", Title = "Build" }])));
+        Assert.Contains("de:Unread", cascaded.Markup);
         Assert.Equal([CoreText.WeekCalendar, CoreText.PreviousWeek, CoreText.Today, CoreText.NextWeek, CoreText.NoEvents, CoreText.Unscheduled, CoreText.ShowPassword, CoreText.Notifications, CoreText.NoData], Texts(null));
     }
 }
