@@ -6,8 +6,8 @@ public static class HiChartData
 {
     /// <summary>
     /// Throws ArgumentException for a model the chart can't show: a series with fewer values than
-    /// there are labels, a value that is not a finite number, or a negative value in a pie,
-    /// doughnut or gauge.
+    /// there are labels, a value that is not a finite number, or a negative value in a pie or
+    /// doughnut.
     /// </summary>
     public static void Validate(ChartModel model, HiChartOptions options, HiChartKind kind)
     {
@@ -18,7 +18,7 @@ public static class HiChartData
         {
             if (series.Values.Count < model.Labels.Count) throw new ArgumentException($"Series '{series.Label}' needs one value per label.", nameof(model));
             if (series.Values.Any(value => value is { } number && !double.IsFinite(number))) throw new ArgumentException($"Series '{series.Label}' holds a value that is not a finite number.", nameof(model));
-            if (kind is HiChartKind.Pie or HiChartKind.Doughnut or HiChartKind.Gauge && series.Values.Any(value => value < 0)) throw new ArgumentException($"A {kind} chart can't show negative values.", nameof(model));
+            if (kind is HiChartKind.Pie or HiChartKind.Doughnut && series.Values.Any(value => value < 0)) throw new ArgumentException($"A {kind} chart can't show negative values.", nameof(model));
         }
     }
     /// <summary>A copy whose series hold exactly one value per label.</summary>

@@ -8,9 +8,9 @@ public static class HiSignInValidation
 {
     /// <summary>
     /// The identifier and password are required in the credentials step, the identifier as an
-    /// e-mail address for Email. The code is required in the code step and with MustSetup, and a
-    /// code that is given must be six digits. Arguments are checked at once: a null model or an
-    /// undefined enum value throws.
+    /// e-mail address for Email. Where the code field shows, the code is required in the code step
+    /// and with MustSetup, and a code that is given must be six digits. Arguments are checked at
+    /// once: a null model or an undefined enum value throws.
     /// </summary>
     public static IEnumerable<ValidationResult> Validate(HiSignInModel model, HiSignInIdentifierKind identifierKind, HiTotpMode totpMode, HiSignInStep step)
     {
@@ -28,6 +28,8 @@ public static class HiSignInValidation
             if (string.IsNullOrEmpty(model.Password))
                 results.Add(new("The password is required.", [nameof(HiSignInModel.Password)]));
         }
+        // The code is checked only where the form shows its field.
+        if (step == HiSignInStep.Credentials && totpMode == HiTotpMode.None) return results;
         if (string.IsNullOrEmpty(model.TotpCode))
         {
             if (step == HiSignInStep.VerifyTotp || totpMode == HiTotpMode.MustSetup)
