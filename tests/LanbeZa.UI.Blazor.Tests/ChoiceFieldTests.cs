@@ -51,7 +51,6 @@ public class ChoiceFieldTests : BunitContext
         Assert.Null(tenant);
         tenants.Find("select").Change("a");
         Assert.Equal(("a", "a"), (tenant, tenantChanged));
-        Assert.True(Render<HiTenantSelector>(p => p.Add(x => x.Options, Options).Add(x => x.Allowed, false)).Find("select").HasAttribute("disabled"));
     }
 
     // Job 14

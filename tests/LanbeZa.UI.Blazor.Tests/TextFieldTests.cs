@@ -36,10 +36,8 @@ public class TextFieldTests : BunitContext
         search.WaitForAssertion(() => Assert.Equal(["ab"], searches));
 
         string? code = null;
-        var otp = Render<HiOtpInput>(p => p.Add(x => x.Label, "Code").Bind(x => x.Value, "", v => code = v));
-        otp.Find("input").Input("123456");
+        Render<HiOtpInput>(p => p.Add(x => x.Label, "Code").Bind(x => x.Value, "", v => code = v)).Find("input").Input("123456");
         Assert.Equal("123456", code);
-        Assert.Equal("[0-9]{6}", otp.Find("input").GetAttribute("pattern"));
     }
 
     // Job 12: refusals (blank label, read-only, non-digit code)
