@@ -20,9 +20,9 @@ public class HiActionMenu : HiComponentBase
     [Parameter] public bool Busy { get; set; }
     private void Toggle() { if (!Disabled && !Busy) _open = !_open; }
     private void Key(KeyboardEventArgs args) { if (args.Key == "Escape") _open = false; }
+    /// <summary>A blocked item's HiButton is disabled, so it never gets here.</summary>
     private async Task ChooseAsync(HiActionItem item)
     {
-        if (Disabled || Busy || item.Disabled) return;
         _open = false;
         await Selected.InvokeAsync(item.Id);
     }

@@ -26,8 +26,8 @@ public class HiInformationDialog : HiComponentBase
 
     /// <summary>
     /// Severity is always forced to Info, whatever the request says. When Request has no actions, a
-    /// single "close" action of kind Cancel is supplied. A new record and array are built on each access,
-    /// so this runs on every render.
+    /// single "close" action of kind Cancel is supplied. A new record and array are built on each
+    /// access, so this runs on every render.
     /// </summary>
     private DialogRequest Effective => Request with { Severity = HiSeverity.Info,
         Actions = Request.Actions.Count > 0 ? Request.Actions : new[] { new HiDialogAction { Id = "close", Label = Text("Close"), Kind = HiDialogActionKind.Cancel } } };
