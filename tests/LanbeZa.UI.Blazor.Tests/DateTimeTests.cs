@@ -36,7 +36,8 @@ public class DateTimeTests : BunitContext
         Assert.Equal("Europe/Berlin +02:00", cut.Find("#at-zone").TextContent);
 
         // 02:30 on 27 October 2024 happens twice in Berlin: nothing is committed until an offset is chosen.
-        cut.Find("#at").Change("2024-10-27T02:30");
+        // The browser sends a datetime-local value with seconds.
+        cut.Find("#at").Change("2024-10-27T02:30:00");
         Assert.Equal(["", "120", "60"], cut.FindAll("#at-offset option").Select(o => o.GetAttribute("value")));
         Assert.Equal("Choose an offset", cut.Find(".hi-field-errors li").TextContent);
         Assert.Equal((new DateTimeOffset(2024, 7, 1, 10, 0, 0, TimeSpan.Zero), 0), (value, changes));
@@ -46,7 +47,7 @@ public class DateTimeTests : BunitContext
         Assert.Empty(cut.FindAll(".hi-field-errors"));
 
         // 02:30 on 31 March 2024 never happens in Berlin, and 2025 is past Max: both are refused.
-        foreach (var refused in new[] { "2024-03-31T02:30", "2025-01-05T10:00" })
+        foreach (var refused in new[] { "2024-03-31T02:30:00", "2025-01-05T10:00:00" })
         {
             cut.Find("#at").Change(refused);
             Assert.Equal("The value is not valid.", cut.Find(".hi-field-errors li").TextContent);

@@ -14,7 +14,7 @@ public static class HiDateTimeConversion
         return TimeZoneInfo.FindSystemTimeZoneById(timeZoneId);
     }
     /// <summary>
-    /// Parses yyyy-MM-ddTHH:mm as a local time in the zone. Empty text is a valid null unless
+    /// Parses yyyy-MM-ddTHH:mm or yyyy-MM-ddTHH:mm:ss, as a browser sends it, as a local time in the zone. Empty text is a valid null unless
     /// required. A time in a daylight-saving gap is invalid; an ambiguous one lists both offsets in
     /// Choices and is valid only once offsetMinutes names one. The minute must be on a multiple of
     /// minuteStep counted from 1970-01-01T00:00, and the instant within min and max.
@@ -24,7 +24,7 @@ public static class HiDateTimeConversion
         var zone = Validate(timeZoneId, minuteStep, min, max);
         var invalid = new HiDateTimeResolution { ErrorKey = "InvalidValue" };
         if (string.IsNullOrWhiteSpace(localText)) return required ? invalid : new() { IsValid = true };
-        if (!DateTime.TryParseExact(localText, "yyyy-MM-dd'T'HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out var local) || zone.IsInvalidTime(local))
+        if (!DateTime.TryParseExact(localText, ["yyyy-MM-dd'T'HH:mm", "yyyy-MM-dd'T'HH:mm:ss"], CultureInfo.InvariantCulture, DateTimeStyles.None, out var local) || zone.IsInvalidTime(local))
             return invalid;
         DateTimeOffset[] choices = zone.IsAmbiguousTime(local)
             ? zone.GetAmbiguousTimeOffsets(local).Select(offset => new DateTimeOffset(local, offset)).OrderBy(choice => choice.UtcDateTime).ToArray()
