@@ -33,6 +33,7 @@ public class HiActionMenu : HiComponentBase
         builder.AddMultipleAttributes(2, SafeAttributes);
         builder.AddAttribute(3, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, Key));
         builder.OpenComponent<HiButton>(4);
+        builder.AddComponentParameter(23, "Localization", Localization);
         builder.AddComponentParameter(5, "Id", Id);
         builder.AddComponentParameter(6, "Text", string.IsNullOrWhiteSpace(Label) ? Text("Actions") : Label);
         builder.AddComponentParameter(7, "Disabled", Disabled);
@@ -51,6 +52,7 @@ public class HiActionMenu : HiComponentBase
                 builder.OpenElement(15, "li");
                 builder.SetKey(item.Id);
                 builder.OpenComponent<HiButton>(16);
+                builder.AddComponentParameter(24, "Localization", Localization);
                 builder.AddComponentParameter(17, "Text", item.Label);
                 builder.AddComponentParameter(18, "Href", item.Href);
                 builder.AddComponentParameter(19, "Disabled", Disabled || Busy || item.Disabled);

@@ -255,6 +255,7 @@ public class HiAutocomplete : HiFieldBase<string>, IAsyncDisposable
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, "id", Id + "-root");
         builder.OpenComponent<HiFormField>(2);
+        builder.AddComponentParameter(49, "Localization", Localization);
         builder.AddComponentParameter(3, "InputId", Id);
         builder.AddComponentParameter(4, "Label", Label);
         builder.AddComponentParameter(5, "Hint", Hint);

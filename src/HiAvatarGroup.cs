@@ -44,6 +44,7 @@ public class HiAvatarGroup : HiComponentBase
         foreach (var item in Items.Take(MaxVisible))
         {
             builder.OpenComponent<HiAvatar>(5);
+            builder.AddComponentParameter(16, "Localization", Localization);
             builder.AddComponentParameter(6, "Name", item.DisplayName);
             builder.AddComponentParameter(7, "ImageUrl", item.AvatarUrl);
             builder.AddComponentParameter(8, "Size", Size);

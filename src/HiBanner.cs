@@ -90,6 +90,7 @@ public class HiBanner : HiComponentBase
         if (Action is not null)
         {
             builder.OpenComponent<HiLink>(12);
+            builder.AddComponentParameter(18, "Localization", Localization);
             builder.AddComponentParameter(13, "Href", Action.Href);
             builder.AddComponentParameter(14, "Text", Action.Label);
             builder.CloseComponent();
@@ -97,6 +98,7 @@ public class HiBanner : HiComponentBase
         if (Dismissible)
         {
             builder.OpenComponent<HiButton>(15);
+            builder.AddComponentParameter(19, "Localization", Localization);
             builder.AddComponentParameter(16, "Text", Text("Dismiss"));
             builder.AddComponentParameter(17, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, DismissAsync));
             builder.CloseComponent();

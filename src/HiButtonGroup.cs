@@ -20,7 +20,7 @@ public class HiButtonGroup : HiComponentBase
         // Each item is disabled by the group flag or by its own flag. Destructive items use Danger
         // and the rest use Secondary. A click reports the item's Id, and an item with a blank
         // Label makes HiButton throw.
-        foreach (var item in Items) { __builder.OpenComponent<HiButton>(7); __builder.AddComponentParameter(8, nameof(HiButton.Text), item.Label); __builder.AddComponentParameter(9, nameof(HiButton.Href), item.Href); __builder.AddComponentParameter(10, nameof(HiButton.Disabled), Disabled || item.Disabled); __builder.AddComponentParameter(11, nameof(HiButton.Busy), Busy); __builder.AddComponentParameter(12, nameof(HiButton.Variant), item.IsDestructive ? HiVariant.Danger : HiVariant.Secondary); __builder.AddComponentParameter(13, nameof(HiButton.Click), EventCallback.Factory.Create<MouseEventArgs>(this, () => Selected.InvokeAsync(item.Id))); __builder.CloseComponent(); }
+        foreach (var item in Items) { __builder.OpenComponent<HiButton>(7); __builder.AddComponentParameter(14, "Localization", Localization); __builder.AddComponentParameter(8, nameof(HiButton.Text), item.Label); __builder.AddComponentParameter(9, nameof(HiButton.Href), item.Href); __builder.AddComponentParameter(10, nameof(HiButton.Disabled), Disabled || item.Disabled); __builder.AddComponentParameter(11, nameof(HiButton.Busy), Busy); __builder.AddComponentParameter(12, nameof(HiButton.Variant), item.IsDestructive ? HiVariant.Danger : HiVariant.Secondary); __builder.AddComponentParameter(13, nameof(HiButton.Click), EventCallback.Factory.Create<MouseEventArgs>(this, () => Selected.InvokeAsync(item.Id))); __builder.CloseComponent(); }
         __builder.CloseElement();
     }
 }

@@ -31,12 +31,8 @@ public abstract class HiComponentBase : ComponentBase, IAsyncDisposable
     [Parameter] public string? Class{get;set;}
     [Parameter(CaptureUnmatchedValues=true)] public IReadOnlyDictionary<string,object>? AdditionalAttributes{get;set;}
     [Parameter] public IHiLocalizationService? Localization{get;set;}
-    /// <summary>
-    /// A service cascaded by the app reaches the components that others render inside them.
-    /// </summary>
-    [CascadingParameter] private IHiLocalizationService? CascadingLocalization{get;set;}
     private readonly IHiLocalizationService _fallback=new HiLocalizationService();
-    protected string Text(string key)=>(Localization??CascadingLocalization??_fallback).GetText(key);
+    protected string Text(string key)=>(Localization??_fallback).GetText(key);
     protected string Css(string value)=>string.IsNullOrWhiteSpace(Class)?value:$"{value} {Class}";
     /// <summary>
     /// Only aria-*, data-*, title, dir and lang attributes pass; all others are dropped. The result

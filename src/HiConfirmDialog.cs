@@ -33,6 +33,6 @@ public class HiConfirmDialog : HiComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         // Everything is forwarded to HiDialog; only the request is replaced by the effective copy.
-        __builder.OpenComponent<HiDialog>(0);__builder.AddComponentParameter(1,"Id",Id);__builder.AddComponentParameter(2,"Class",Class);__builder.AddComponentParameter(3,"Request",Effective);__builder.AddComponentParameter(4,"Open",Open);__builder.AddComponentParameter(5,"OpenChanged",OpenChanged);__builder.AddComponentParameter(6,"Completed",Completed);__builder.AddComponentParameter(7,"Execute",Execute);__builder.AddAttribute(8,"ChildContent",(RenderFragment)(__builder2=>{__builder2.AddContent(9,ChildContent);}));__builder.CloseComponent();
+        __builder.OpenComponent<HiDialog>(0);__builder.AddComponentParameter(10,"Localization",Localization);__builder.AddComponentParameter(1,"Id",Id);__builder.AddComponentParameter(2,"Class",Class);__builder.AddComponentParameter(3,"Request",Effective);__builder.AddComponentParameter(4,"Open",Open);__builder.AddComponentParameter(5,"OpenChanged",OpenChanged);__builder.AddComponentParameter(6,"Completed",Completed);__builder.AddComponentParameter(7,"Execute",Execute);__builder.AddAttribute(8,"ChildContent",(RenderFragment)(__builder2=>{__builder2.AddContent(9,ChildContent);}));__builder.CloseComponent();
     }
 }

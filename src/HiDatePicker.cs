@@ -78,6 +78,7 @@ public class HiDatePicker : HiFieldBase<DateOnly?>
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
+        __builder.AddComponentParameter(23, "Localization", Localization);
         __builder.AddComponentParameter(1, "InputId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Id));
         __builder.AddComponentParameter(2, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Label));
         __builder.AddComponentParameter(3, "Hint", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Hint));

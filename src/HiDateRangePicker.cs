@@ -108,6 +108,7 @@ public class HiDateRangePicker : HiFieldBase<HiDateRange>
         __builder.CloseElement();
         __builder.AddMarkupContent(4, "\r\n");
         __builder.OpenComponent<HiDatePicker>(5);
+        __builder.AddComponentParameter(34, "Localization", Localization);
         // The child Id and Name derive from this component's Id and FieldName, keeping the two
         // inputs distinct and mapped to Start and End.
         __builder.AddComponentParameter(6, "Id", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Id + "-start"));
@@ -127,6 +128,7 @@ public class HiDateRangePicker : HiFieldBase<HiDateRange>
         __builder.CloseComponent();
         __builder.AddMarkupContent(16, "\r\n");
         __builder.OpenComponent<HiDatePicker>(17);
+        __builder.AddComponentParameter(35, "Localization", Localization);
         __builder.AddComponentParameter(18, "Id", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Id + "-end"));
         __builder.AddComponentParameter(19, "Name", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(FieldName + ".End"));
         __builder.AddComponentParameter(20, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(EndLabel));

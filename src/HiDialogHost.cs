@@ -63,7 +63,7 @@ public class HiDialogHost : HiComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         var request = Service.Current;
-        if (request != null) { __builder.OpenComponent<HiDialog>(0);
+        if (request != null) { __builder.OpenComponent<HiDialog>(0);__builder.AddComponentParameter(7,"Localization",Localization);
     __builder.AddComponentParameter(1, "Request", request);
     __builder.AddComponentParameter(2, "Open", true);
     __builder.AddComponentParameter(3, "Execute", Execute);

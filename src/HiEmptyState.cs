@@ -59,6 +59,7 @@ public class HiEmptyState : HiStateBase
             if (HiUrlPolicy.IsSafeLink(RetryAction?.Href))
             {
                 __builder.OpenComponent<HiLink>(23);
+                __builder.AddComponentParameter(35, "Localization", Localization);
         __builder.AddComponentParameter(24, "Href", RetryAction!.Href);
         __builder.AddComponentParameter(25, "Text", RetryAction.Label);
         __builder.AddComponentParameter(26, "Disabled", Busy || Retrying || RetryAction.Disabled);
@@ -67,6 +68,7 @@ public class HiEmptyState : HiStateBase
             else
             {
                 __builder.OpenComponent<HiLoadingButton>(27);
+                __builder.AddComponentParameter(36, "Localization", Localization);
         __builder.AddComponentParameter(28, "Text", RetryAction?.Label ?? Text("Retry"));
         __builder.AddComponentParameter(29, "Busy", Busy || Retrying);
         // Without a Retry delegate the button stays disabled, so an action with no usable Href

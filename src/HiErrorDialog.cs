@@ -41,6 +41,7 @@ public class HiErrorDialog : HiComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiDialog>(0);
+        __builder.AddComponentParameter(10, "Localization", Localization);
         __builder.AddComponentParameter(1, "Id", Id);
         __builder.AddComponentParameter(2, "Class", Class);
         // Effective is recomputed on every render, so HiDialog receives a new request instance

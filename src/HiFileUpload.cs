@@ -81,6 +81,7 @@ public class HiFileUpload : HiComponentBase
         __builder.CloseComponent();
         if (_error is not null) { __builder.OpenElement(14, "p"); __builder.AddAttribute(15, "role", "alert"); __builder.AddAttribute(16, "class", "hi-field-errors"); __builder.AddContent(17, _error); __builder.CloseElement(); }
         __builder.OpenComponent<HiButton>(18);
+        __builder.AddComponentParameter(22, "Localization", Localization);
         __builder.AddComponentParameter(19, "Text", Text("Cancel"));
         __builder.AddComponentParameter(20, "Disabled", Disabled);
         __builder.AddComponentParameter(21, "Click", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, CancelAsync));

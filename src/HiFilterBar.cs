@@ -33,6 +33,7 @@ public class HiFilterBar : HiComponentBase
         __builder.AddAttribute(2, "role", "search");
         __builder.AddAttribute(3, "aria-label", Label);
         __builder.OpenComponent<HiSearchField>(4);
+        __builder.AddComponentParameter(11, "Localization", Localization);
         __builder.AddComponentParameter(5, "Label", Label);
         __builder.AddComponentParameter(6, "Value", Value);
         // Two-way binding is forwarded separately from the GridFilter notification, so a consumer

@@ -49,6 +49,7 @@ public class HiIconButton : HiComponentBase
         // a HiButton parameter fails only at render time, when Blazor cannot find a matching
         // property.
         builder.OpenComponent<HiButton>(0);
+        builder.AddComponentParameter(17, "Localization", Localization);
         builder.AddComponentParameter(1, "Id", Id);
         builder.AddComponentParameter(2, "Class", Class);
         builder.AddComponentParameter(3, "Text", Text);

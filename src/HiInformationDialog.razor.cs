@@ -38,6 +38,7 @@ public class HiInformationDialog : HiComponentBase
         // All other parameters pass through to HiDialog unchanged, under string names that must
         // match HiDialog's properties.
         builder.OpenComponent<HiDialog>(0);
+        builder.AddComponentParameter(10, "Localization", Localization);
         builder.AddComponentParameter(1, "Id", Id);
         builder.AddComponentParameter(2, "Class", Class);
         builder.AddComponentParameter(3, "Request", Effective);

@@ -30,6 +30,7 @@ public class HiJsonViewer : HiComponentBase
         // The list starts at its default Depth of 0, so the nesting cap there applies from this
         // root.
         builder.OpenComponent<HiKeyValueList>(6);
+        builder.AddComponentParameter(9, "Localization", Localization);
         builder.AddComponentParameter(7, nameof(HiKeyValueList.Items), Items);
         builder.AddComponentParameter(8, nameof(HiKeyValueList.ExpandedIds), ExpandedIds);
         builder.CloseComponent();

@@ -45,6 +45,7 @@ public class HiKeyValueList : HiComponentBase
                 builder.AddContent(9, item.Value);
                 builder.CloseElement();
                 builder.OpenComponent<HiKeyValueList>(10);
+                builder.AddComponentParameter(18, "Localization", Localization);
                 builder.AddComponentParameter(11, nameof(Items), item.Children);
                 builder.AddComponentParameter(12, nameof(Depth), Depth + 1);
                 builder.AddComponentParameter(13, nameof(ExpandedIds), ExpandedIds);

@@ -83,6 +83,7 @@ public class HiKpiCard : HiComponentBase
         if (TrendText != null)
         {
             builder.OpenComponent<HiTrendIndicator>(22);
+            builder.AddComponentParameter(30, "Localization", Localization);
             builder.AddComponentParameter(23, "TrendText", TrendText);
             builder.AddComponentParameter(24, "TrendDirection", TrendDirection);
             builder.AddComponentParameter(25, "Evaluation", Evaluation);

@@ -21,6 +21,7 @@ public class HiLanguageSelector : HiComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder) {
         __builder.OpenComponent<HiSelect>(0);
+        __builder.AddComponentParameter(8, "Localization", Localization);
         __builder.AddComponentParameter(1, "Id", RuntimeHelpers.TypeCheck<string?>(Id));
         // Falls back to the localized "Language" text only when Label is null. An empty label is
         // kept as is.

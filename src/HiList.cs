@@ -19,6 +19,7 @@ public class HiList : HiComponentBase
             // among rendered items, because duplicate sibling keys make rendering throw.
             __builder.SetKey(item.Id);
             __builder.OpenComponent<HiLink>(3);
+            __builder.AddComponentParameter(8, "Localization", Localization);
             __builder.AddComponentParameter(4, "Href", RuntimeHelpers.TypeCheck<string?>(item.Href));
             __builder.AddComponentParameter(5, "Text", RuntimeHelpers.TypeCheck<string?>(item.Title));
             __builder.CloseComponent();

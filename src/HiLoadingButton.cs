@@ -31,6 +31,7 @@ public class HiLoadingButton : HiComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder) {
         __builder.OpenComponent<HiButton>(0);
+        __builder.AddComponentParameter(17, "Localization", Localization);
         __builder.AddComponentParameter(1, "Id", RuntimeHelpers.TypeCheck<string?>(Id));
         __builder.AddComponentParameter(2, "Class", RuntimeHelpers.TypeCheck<string?>(Class));
         __builder.AddComponentParameter(3, "Text", RuntimeHelpers.TypeCheck<string?>(Text));

@@ -62,6 +62,7 @@ public class HiLoadingState : HiStateBase
         if (RetryAction is not null || Retry.HasDelegate) {
             if (HiUrlPolicy.IsSafeLink(RetryAction?.Href)) {
                 __builder.OpenComponent<HiLink>(23);
+                __builder.AddComponentParameter(35, "Localization", Localization);
                 __builder.AddComponentParameter(24, "Href", RuntimeHelpers.TypeCheck<string?>(RetryAction!.Href));
                 __builder.AddComponentParameter(25, "Text", RuntimeHelpers.TypeCheck<string?>(RetryAction.Label));
                 // On the link path, Busy and Retrying disable the link. The button path instead
@@ -71,6 +72,7 @@ public class HiLoadingState : HiStateBase
             }
             else {
                 __builder.OpenComponent<HiLoadingButton>(27);
+                __builder.AddComponentParameter(36, "Localization", Localization);
                 __builder.AddComponentParameter(28, "Text", RuntimeHelpers.TypeCheck<string?>(RetryAction?.Label ?? Text("Retry")));
                 __builder.AddComponentParameter(29, "Busy", RuntimeHelpers.TypeCheck<bool>(Busy || Retrying));
                 // With no Retry delegate the button still shows but stays disabled. This happens,

@@ -34,10 +34,12 @@ public class HiLoginForm : HiIdentityFormBase<HiLoginModel>
             __builder2.OpenComponent<DataAnnotationsValidator>(6);
             __builder2.CloseComponent();
             __builder2.OpenComponent<HiValidationSummary>(7);
+            __builder2.AddComponentParameter(47, "Localization", Localization);
             __builder2.AddComponentParameter(8, "Errors", RuntimeHelpers.TypeCheck<IReadOnlyList<string>>(Errors));
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(9, "\r\n");
             __builder2.OpenComponent<HiEmailField>(10);
+            __builder2.AddComponentParameter(48, "Localization", Localization);
             __builder2.AddComponentParameter(11, "Id", RuntimeHelpers.TypeCheck<string?>(Id + "-email"));
             __builder2.AddComponentParameter(12, "Label", RuntimeHelpers.TypeCheck<string?>(Labels.Email ?? Text("Email")));
             __builder2.AddComponentParameter(13, "Required", RuntimeHelpers.TypeCheck<bool>(true));
@@ -52,6 +54,7 @@ public class HiLoginForm : HiIdentityFormBase<HiLoginModel>
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(18, "\r\n");
             __builder2.OpenComponent<HiPasswordField>(19);
+            __builder2.AddComponentParameter(49, "Localization", Localization);
             __builder2.AddComponentParameter(20, "Id", RuntimeHelpers.TypeCheck<string?>(Id + "-password"));
             __builder2.AddComponentParameter(21, "Label", RuntimeHelpers.TypeCheck<string?>(Labels.Password ?? Text("Password")));
             __builder2.AddComponentParameter(22, "Required", RuntimeHelpers.TypeCheck<bool>(true));
@@ -62,6 +65,7 @@ public class HiLoginForm : HiIdentityFormBase<HiLoginModel>
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(27, "\r\n");
             __builder2.OpenComponent<HiCheckbox>(28);
+            __builder2.AddComponentParameter(50, "Localization", Localization);
             __builder2.AddComponentParameter(29, "Label", RuntimeHelpers.TypeCheck<string?>(Labels.RememberMe ?? Text("RememberMe")));
             __builder2.AddComponentParameter(30, "Disabled", RuntimeHelpers.TypeCheck<bool>(Disabled || IsBusy));
             __builder2.AddComponentParameter(31, "Value", RuntimeHelpers.TypeCheck<bool>(Model.RememberMe));
@@ -84,6 +88,7 @@ public class HiLoginForm : HiIdentityFormBase<HiLoginModel>
             __builder2.CloseElement();
             __builder2.AddMarkupContent(40, "\r\n");
             __builder2.OpenComponent<HiLoadingButton>(41);
+            __builder2.AddComponentParameter(51, "Localization", Localization);
             __builder2.AddComponentParameter(42, "Text", RuntimeHelpers.TypeCheck<string?>(Labels.Submit ?? Text("SignIn")));
             // "submit" overrides HiLoadingButton's "button" default so this button submits the
             // surrounding form.

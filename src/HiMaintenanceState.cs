@@ -77,6 +77,7 @@ public class HiMaintenanceState : HiStateBase
             if (HiUrlPolicy.IsSafeLink(RetryAction?.Href))
             {
                 __builder.OpenComponent<HiLink>(23);
+                __builder.AddComponentParameter(35, "Localization", Localization);
                 __builder.AddComponentParameter(24, "Href", RetryAction!.Href);
                 __builder.AddComponentParameter(25, "Text", RetryAction.Label);
                 __builder.AddComponentParameter(26, "Disabled", Busy || Retrying || RetryAction.Disabled);
@@ -85,6 +86,7 @@ public class HiMaintenanceState : HiStateBase
             else
             {
                 __builder.OpenComponent<HiLoadingButton>(27);
+                __builder.AddComponentParameter(36, "Localization", Localization);
                 __builder.AddComponentParameter(28, "Text", RetryAction?.Label ?? Text("Retry"));
                 __builder.AddComponentParameter(29, "Busy", Busy || Retrying);
                 // Without a Retry delegate the button stays disabled, because then only an

@@ -52,10 +52,12 @@ public class HiMfaForm : HiIdentityFormBase<HiMfaModel>
             __b.OpenComponent<DataAnnotationsValidator>(6);
             __b.CloseComponent();
             __b.OpenComponent<HiValidationSummary>(7);
+            __b.AddComponentParameter(32, "Localization", Localization);
             __b.AddComponentParameter(8, "Errors", Errors);
             __b.CloseComponent();
             __b.AddMarkupContent(9, "\r\n");
             __b.OpenComponent<HiOtpInput>(10);
+            __b.AddComponentParameter(33, "Localization", Localization);
             __b.AddComponentParameter(11, "Label", CodeLabel ?? Text("VerificationCode"));
             // The same Length drives the input and the submit check, so both agree on code size.
             __b.AddComponentParameter(12, "Length", Length);
@@ -88,6 +90,7 @@ public class HiMfaForm : HiIdentityFormBase<HiMfaModel>
             }
 
             __b.OpenComponent<HiButton>(27);
+            __b.AddComponentParameter(34, "Localization", Localization);
             __b.AddComponentParameter(28, "Type", "submit");
             __b.AddComponentParameter(29, "Text", Labels.Submit ?? Text("Confirm"));
             __b.AddComponentParameter(30, "Busy", IsBusy);

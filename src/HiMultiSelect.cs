@@ -46,6 +46,7 @@ public class HiMultiSelect : HiFieldBase<string[]>
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
+        __builder.AddComponentParameter(24, "Localization", Localization);
         __builder.AddComponentParameter(1, "InputId", Id);
         __builder.AddComponentParameter(2, "Label", Label);
         __builder.AddComponentParameter(3, "Hint", Hint);

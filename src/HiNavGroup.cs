@@ -29,6 +29,7 @@ public class HiNavGroup : HiComponentBase
         foreach (var child in Item.Children)
         {
             __builder.OpenComponent<HiNavItem>(9);
+            __builder.AddComponentParameter(11, "Localization", Localization);
             __builder.AddComponentParameter(10, "Item", child);
             // Keyed by child Id so entries keep their component state across reorders; sibling Ids
             // must be unique, as Blazor throws on duplicate keys.

@@ -36,6 +36,7 @@ public class HiNavItem : HiComponentBase
         if (Item.Children.Count > 0)
         {
             __builder.OpenComponent<HiNavGroup>(4);
+            __builder.AddComponentParameter(37, "Localization", Localization);
             __builder.AddComponentParameter(5, "Item", Item);
             __builder.CloseComponent();
         }

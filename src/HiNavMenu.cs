@@ -26,6 +26,7 @@ public class HiNavMenu : HiComponentBase
         foreach (var item in Items)
         {
             __builder.OpenComponent<HiNavItem>(6);
+            __builder.AddComponentParameter(8, "Localization", Localization);
             __builder.AddComponentParameter(7, "Item", item);
             // Keyed by item Id to keep entry state across reorders; top-level Ids must be unique,
             // as duplicate keys throw.

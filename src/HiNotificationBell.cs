@@ -56,6 +56,7 @@ public class HiNotificationBell : HiComponentBase
                 __builder.CloseElement();
 
                 __builder.OpenComponent<HiStatusBadge>(22);
+                __builder.AddComponentParameter(28, "Localization", Localization);
                 __builder.AddComponentParameter(23, "Text", item.IsRead ? Text("Read") : Text("Unread"));
                 __builder.AddComponentParameter(24, "Severity", item.Severity);
                 __builder.CloseComponent();
@@ -63,6 +64,7 @@ public class HiNotificationBell : HiComponentBase
                 if (!item.IsRead)
                 {
                     __builder.OpenComponent<HiButton>(25);
+                    __builder.AddComponentParameter(29, "Localization", Localization);
                     __builder.AddComponentParameter(26, "Text", Text("MarkRead"));
                     // This only raises Read with the id. The item stays unread here until the
                     // parent passes updated Items.

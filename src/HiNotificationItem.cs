@@ -25,6 +25,7 @@ public class HiNotificationItem : HiComponentBase
         __builder.CloseElement();
 
         __builder.OpenComponent<HiStatusBadge>(7);
+        __builder.AddComponentParameter(16, "Localization", Localization);
         __builder.AddComponentParameter(8, "Text", Item.IsRead ? Text("Read") : Text("Unread"));
         __builder.AddComponentParameter(9, "Severity", Item.Severity);
         __builder.CloseComponent();
@@ -43,6 +44,7 @@ public class HiNotificationItem : HiComponentBase
         if (!Item.IsRead)
         {
             __builder.OpenComponent<HiButton>(13);
+            __builder.AddComponentParameter(17, "Localization", Localization);
             __builder.AddComponentParameter(14, "Text", Text("MarkRead"));
             // Item is read at click time, so the id sent is the one from the latest parameters.
             __builder.AddComponentParameter(15, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, () => Read.InvokeAsync(Item.Id)));

@@ -27,6 +27,7 @@ public class HiNotificationPanel : HiComponentBase
         foreach (var item in Items.Take(50))
         {
             __builder.OpenComponent<HiNotificationItem>(9);
+            __builder.AddComponentParameter(14, "Localization", Localization);
             __builder.AddComponentParameter(10, "Item", item);
             __builder.AddComponentParameter(11, "Read", EventCallback.Factory.Create<string>(this, Read));
             // Keying the child components by Id keeps each HiNotificationItem instance matched

@@ -62,6 +62,7 @@ public class HiNumericField : HiFieldBase<decimal?>
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
+        __builder.AddComponentParameter(24, "Localization", Localization);
         __builder.AddComponentParameter(1, "InputId", Id);
         __builder.AddComponentParameter(2, "Label", Label);
         __builder.AddComponentParameter(3, "Hint", Hint);

@@ -32,6 +32,7 @@ public class HiOtpInput : HiFieldBase<string>
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
+        __builder.AddComponentParameter(23, "Localization", Localization);
         __builder.AddComponentParameter(1, "InputId", Id);
         __builder.AddComponentParameter(2, "Label", Label);
         __builder.AddComponentParameter(3, "Hint", Hint);

@@ -37,6 +37,7 @@ public class HiPagination : HiComponentBase
         __builder.AddAttribute(2, "aria-label", Text("Pagination"));
 
         __builder.OpenComponent<HiButton>(3);
+        __builder.AddComponentParameter(23, "Localization", Localization);
         __builder.AddComponentParameter(4, "Text", Text("Previous"));
         // This must match the PreviousAsync guard.
         __builder.AddComponentParameter(5, "Disabled", Busy || Query.Page <= 1 || Query.Cursor is not null);
@@ -63,6 +64,7 @@ public class HiPagination : HiComponentBase
         __builder.AddMarkupContent(18, "\r\n");
 
         __builder.OpenComponent<HiButton>(19);
+        __builder.AddComponentParameter(24, "Localization", Localization);
         __builder.AddComponentParameter(20, "Text", Text("Next"));
         __builder.AddComponentParameter(21, "Disabled", Busy || !HasMore);
         __builder.AddComponentParameter(22, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, NextAsync));

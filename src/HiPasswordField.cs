@@ -29,6 +29,7 @@ protected override bool TryParseValueFromString(string? value,out string? result
 protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
     {
         __builder.OpenComponent<global::LanbeZa.UI.Blazor.Components.HiFormField>(0);
+        __builder.AddComponentParameter(31, "Localization", Localization);
         __builder.AddComponentParameter(1, "InputId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Id));
         __builder.AddComponentParameter(2, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Label));
         __builder.AddComponentParameter(3, "Hint", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Hint));

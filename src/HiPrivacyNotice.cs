@@ -21,6 +21,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
     if(PrivacyLink is not null){
         {
             __builder.OpenComponent<global::LanbeZa.UI.Blazor.Components.HiLink>(3);
+            __builder.AddComponentParameter(6, "Localization", Localization);
             __builder.AddComponentParameter(4, "Href", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(PrivacyLink.Href));
             __builder.AddComponentParameter(5, "Text", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(PrivacyLink.Label));
             __builder.CloseComponent();

@@ -23,6 +23,7 @@ public RenderFragment? Actions{get;set;}
 protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
     {
         __builder.OpenComponent<global::LanbeZa.UI.Blazor.Components.HiCard>(0);
+        __builder.AddComponentParameter(12, "Localization", Localization);
         __builder.AddComponentParameter(1, "Id", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Id));
         __builder.AddComponentParameter(2, "Class", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Class));
         __builder.AddComponentParameter(3, "Title", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Title));

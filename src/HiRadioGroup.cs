@@ -23,6 +23,7 @@ protected override bool TryParseValueFromString(string? value,out string? result
 protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
     {
         __builder.OpenComponent<global::LanbeZa.UI.Blazor.Components.HiFormField>(0);
+        __builder.AddComponentParameter(26, "Localization", Localization);
         __builder.AddComponentParameter(1, "InputId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Id));
         // No label is passed to the form field because Label is rendered as the fieldset legend
         // below.

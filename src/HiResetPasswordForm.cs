@@ -38,10 +38,12 @@ public class HiResetPasswordForm : HiIdentityFormBase<HiResetPasswordModel>
             __builder2.OpenComponent<DataAnnotationsValidator>(6);
             __builder2.CloseComponent();
             __builder2.OpenComponent<HiValidationSummary>(7);
+            __builder2.AddComponentParameter(42, "Localization", Localization);
             __builder2.AddComponentParameter(8, "Errors", Errors);
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(9, "\r\n");
             __builder2.OpenComponent<HiPasswordField>(10);
+            __builder2.AddComponentParameter(43, "Localization", Localization);
             __builder2.AddComponentParameter(11, "Id", Id + "-password");
             __builder2.AddComponentParameter(12, "Label", Labels.Password ?? Text("NewPassword"));
             // "new-password" tells password managers to offer a fresh password instead of filling
@@ -59,6 +61,7 @@ public class HiResetPasswordForm : HiIdentityFormBase<HiResetPasswordModel>
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(19, "\r\n");
             __builder2.OpenComponent<HiPasswordField>(20);
+            __builder2.AddComponentParameter(44, "Localization", Localization);
             __builder2.AddComponentParameter(21, "Id", Id + "-confirm");
             __builder2.AddComponentParameter(22, "Label", Labels.ConfirmPassword ?? Text("ConfirmPassword"));
             __builder2.AddComponentParameter(23, "AutoComplete", "new-password");
@@ -85,6 +88,7 @@ public class HiResetPasswordForm : HiIdentityFormBase<HiResetPasswordModel>
             __builder2.CloseElement();
             __builder2.AddMarkupContent(35, "\r\n");
             __builder2.OpenComponent<HiLoadingButton>(36);
+            __builder2.AddComponentParameter(45, "Localization", Localization);
             __builder2.AddComponentParameter(37, "Text", Labels.Submit ?? Text("ResetPassword"));
             __builder2.AddComponentParameter(38, "Type", "submit");
             __builder2.AddComponentParameter(39, "Busy", IsBusy);

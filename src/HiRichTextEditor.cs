@@ -27,6 +27,7 @@ public class HiRichTextEditor : HiEditorBase
         __builder.AddAttribute(9, "data-hi-editor-invalid", Text("EditorInvalid"));
         __builder.AddAttribute(10, "data-hi-editor-kind", "rich");
         __builder.OpenComponent<Components.HiFormField>(11);
+        __builder.AddComponentParameter(37, "Localization", Localization);
         __builder.AddComponentParameter(12, "InputId", Id);
         __builder.AddComponentParameter(13, "Label", Label);
         __builder.AddComponentParameter(14, "Hint", Hint);

@@ -39,6 +39,7 @@ public class HiServiceCard : HiComponentBase
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<Components.HiCard>(0);
+        __builder.AddComponentParameter(12, "Localization", Localization);
         __builder.AddComponentParameter(1, "Id", Id);
         __builder.AddComponentParameter(2, "Class", Class);
         __builder.AddComponentParameter(3, "Title", Title);

@@ -64,6 +64,7 @@ public class HiSessionExpired : HiStateBase
             if (HiUrlPolicy.IsSafeLink(RetryAction?.Href))
             {
                 __builder.OpenComponent<Components.HiLink>(23);
+                __builder.AddComponentParameter(35, "Localization", Localization);
                 __builder.AddComponentParameter(24, "Href", RetryAction!.Href);
                 __builder.AddComponentParameter(25, "Text", RetryAction.Label);
                 __builder.AddComponentParameter(26, "Disabled", Busy || Retrying || RetryAction.Disabled);
@@ -72,6 +73,7 @@ public class HiSessionExpired : HiStateBase
             else
             {
                 __builder.OpenComponent<Components.HiLoadingButton>(27);
+                __builder.AddComponentParameter(36, "Localization", Localization);
                 __builder.AddComponentParameter(28, "Text", RetryAction?.Label ?? Text("Retry"));
                 __builder.AddComponentParameter(29, "Busy", Busy || Retrying);
                 // With no Retry delegate the button shows but stays disabled. For example, an

@@ -37,6 +37,7 @@ public class HiSidebar : HiComponentBase
         if (Branding != null)
         {
             __builder.OpenComponent<Components.HiBrandLogo>(4);
+            __builder.AddComponentParameter(11, "Localization", Localization);
             __builder.AddComponentParameter(5, "Branding", Branding);
             __builder.CloseComponent();
         }
@@ -44,6 +45,7 @@ public class HiSidebar : HiComponentBase
         __builder.AddMarkupContent(7, "\r\n  ");
         // Items and Label go unchanged to HiNavMenu, which renders the navigation landmark.
         __builder.OpenComponent<Components.HiNavMenu>(8);
+        __builder.AddComponentParameter(12, "Localization", Localization);
         __builder.AddComponentParameter(9, "Items", Items);
         __builder.AddComponentParameter(10, "Label", Label);
         __builder.CloseComponent();

@@ -178,6 +178,7 @@ public class HiSignInForm : HiComponentBase
         __builder.AddAttribute(5, "ChildContent", (RenderFragment<EditContext>)(context => form =>
         {
             form.OpenComponent<HiValidationSummary>(6);
+            form.AddComponentParameter(61, "Localization", Localization);
             form.AddComponentParameter(7, "Errors", Errors);
             form.CloseComponent();
             if (Step == HiSignInStep.Credentials)
@@ -185,6 +186,7 @@ public class HiSignInForm : HiComponentBase
                 if (IdentifierKind == HiSignInIdentifierKind.Email)
                 {
                     form.OpenComponent<HiEmailField>(8);
+                    form.AddComponentParameter(62, "Localization", Localization);
                     form.AddComponentParameter(9, "Id", Id + "-identifier");
                     form.AddComponentParameter(10, "Label", IdentifierLabel ?? Text("Email"));
                     form.AddComponentParameter(11, "Required", true);
@@ -197,6 +199,7 @@ public class HiSignInForm : HiComponentBase
                 else
                 {
                     form.OpenComponent<HiTextField>(16);
+                    form.AddComponentParameter(63, "Localization", Localization);
                     form.AddComponentParameter(17, "Id", Id + "-identifier");
                     form.AddComponentParameter(18, "AutoComplete", "username");
                     form.AddComponentParameter(19, "Label", IdentifierLabel ?? Text("Username"));
@@ -208,6 +211,7 @@ public class HiSignInForm : HiComponentBase
                     form.CloseComponent();
                 }
                 form.OpenComponent<HiPasswordField>(25);
+                form.AddComponentParameter(64, "Localization", Localization);
                 form.AddComponentParameter(26, "Label", Labels.Password ?? Text("Password"));
                 form.AddComponentParameter(27, "Required", true);
                 form.AddComponentParameter(28, "Disabled", Disabled || IsBusy);
@@ -217,6 +221,7 @@ public class HiSignInForm : HiComponentBase
                 form.CloseComponent();
                 form.AddMarkupContent(32, "\r\n        ");
                 form.OpenComponent<HiCheckbox>(33);
+                form.AddComponentParameter(65, "Localization", Localization);
                 form.AddComponentParameter(34, "Label", Labels.RememberMe ?? Text("RememberMe"));
                 form.AddComponentParameter(35, "Disabled", Disabled || IsBusy);
                 form.AddComponentParameter(36, "Value", Model.RememberMe);
@@ -227,6 +232,7 @@ public class HiSignInForm : HiComponentBase
             if (Step == HiSignInStep.VerifyTotp || TotpMode is HiTotpMode.Required or HiTotpMode.MustSetup)
             {
                 form.OpenComponent<HiOtpInput>(39);
+                form.AddComponentParameter(66, "Localization", Localization);
                 form.AddComponentParameter(40, "Id", Id + "-totp");
                 form.AddComponentParameter(41, "Label", TotpLabel ?? Text("VerificationCode"));
                 // The code is required on the code step or under MustSetup. Under Required on the
@@ -246,6 +252,7 @@ public class HiSignInForm : HiComponentBase
                 form.CloseElement();
             }
             form.OpenComponent<HiLoadingButton>(50);
+            form.AddComponentParameter(67, "Localization", Localization);
             form.AddComponentParameter(51, "Text", Labels.Submit ?? Text("SignIn"));
             form.AddComponentParameter(52, "Type", "submit");
             form.AddComponentParameter(53, "Busy", IsBusy);

@@ -52,6 +52,7 @@ public class HiSlider : HiFieldBase<decimal?>
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
+        __builder.AddComponentParameter(24, "Localization", Localization);
         __builder.AddComponentParameter(1, "InputId", Id);
         __builder.AddComponentParameter(2, "Label", Label);
         __builder.AddComponentParameter(3, "Hint", Hint);

@@ -33,6 +33,7 @@ public class HiSplitButton : HiComponentBase
         // the later attribute wins, so an id or class here replaces the ones above.
         builder.AddMultipleAttributes(3, this.SafeAttributes);
         builder.OpenComponent<HiButton>(4);
+        builder.AddComponentParameter(16, "Localization", Localization);
         builder.AddComponentParameter(5, "Text", this.Text);
         builder.AddComponentParameter(6, "ActionId", this.ActionId);
         builder.AddComponentParameter(7, "Disabled", this.Disabled);
@@ -42,6 +43,7 @@ public class HiSplitButton : HiComponentBase
         builder.AddComponentParameter(9, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, this.Click));
         builder.CloseComponent();
         builder.OpenComponent<HiDropdownButton>(10);
+        builder.AddComponentParameter(17, "Localization", Localization);
         builder.AddComponentParameter(11, "Label", this.Label);
         builder.AddComponentParameter(12, "Items", this.Items);
         builder.AddComponentParameter(13, "Disabled", this.Disabled);

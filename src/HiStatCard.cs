@@ -73,6 +73,7 @@ public class HiStatCard : HiComponentBase
         if (this.TrendText is not null)
         {
             builder.OpenComponent<HiTrendIndicator>(22);
+            builder.AddComponentParameter(30, "Localization", Localization);
             builder.AddComponentParameter(23, "TrendText", this.TrendText);
             builder.AddComponentParameter(24, "TrendDirection", this.TrendDirection);
             builder.AddComponentParameter(25, "Evaluation", this.Evaluation);

@@ -28,6 +28,7 @@ public class HiSwitch : HiFieldBase<bool>
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<HiFormField>(0);
+        builder.AddComponentParameter(23, "Localization", Localization);
         builder.AddComponentParameter(1, "InputId", this.Id);
         builder.AddComponentParameter(2, "Label", this.Label);
         builder.AddComponentParameter(3, "Hint", this.Hint);

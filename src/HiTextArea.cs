@@ -161,6 +161,7 @@ public class HiTextArea : HiFieldBase<string>
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
+        __builder.AddComponentParameter(36, "Localization", Localization);
         __builder.AddComponentParameter(1, "InputId", Id);
         __builder.AddComponentParameter(2, "Label", Label);
         __builder.AddComponentParameter(3, "Hint", Hint);

@@ -55,6 +55,7 @@ public class HiTimeline : HiComponentBase
                 // Nested items are shown by HiKeyValueList, which shares this timeline's
                 // ExpandedIds.
                 __builder.OpenComponent<HiKeyValueList>(11);
+                __builder.AddComponentParameter(14, "Localization", Localization);
                 __builder.AddComponentParameter(12, "Items", item.Children);
                 __builder.AddComponentParameter(13, "ExpandedIds", ExpandedIds);
                 __builder.CloseComponent();

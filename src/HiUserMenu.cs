@@ -16,10 +16,12 @@ public class HiUserMenu : HiComponentBase
         __builder.AddAttribute(1, "class", "hi-user-menu");
         // The display name serves as both the avatar name and the menu label.
         __builder.OpenComponent<HiAvatar>(2);
+        __builder.AddComponentParameter(12, "Localization", Localization);
         __builder.AddComponentParameter(3, "Name", User.DisplayName);
         __builder.AddComponentParameter(4, "ImageUrl", User.AvatarUrl);
         __builder.CloseComponent();
         __builder.OpenComponent<HiActionMenu>(5);
+        __builder.AddComponentParameter(13, "Localization", Localization);
         __builder.AddComponentParameter(6, "Label", User.DisplayName);
         __builder.AddComponentParameter(7, "Items", Options);
         // Changed is forwarded as the menu's Selected callback, with this component as receiver so

@@ -13,9 +13,11 @@ public class HiUserProfileCard : HiComponentBase
         // The title is the user's display name. The body renders the avatar, the optional tenant
         // name, then caller content, in that order.
         __builder.OpenComponent<HiCard>(0);
+        __builder.AddComponentParameter(9, "Localization", Localization);
         __builder.AddComponentParameter(1, "Title", User.DisplayName);
         __builder.AddAttribute(2, "ChildContent", (RenderFragment)(__builder2 => {
             __builder2.OpenComponent<HiAvatar>(3);
+            __builder2.AddComponentParameter(10, "Localization", Localization);
             __builder2.AddComponentParameter(4, "Name", User.DisplayName);
             __builder2.AddComponentParameter(5, "ImageUrl", User.AvatarUrl);
             __builder2.CloseComponent();

@@ -114,11 +114,13 @@ public class HiWizardDialog : HiComponentBase
             __builder2.OpenElement(18, "div");
             __builder2.AddAttribute(19, "class", "hi-dialog-actions");
             __builder2.OpenComponent<HiButton>(20);
+            __builder2.AddComponentParameter(30, "Localization", Localization);
             __builder2.AddComponentParameter(21, "Text", Text("Previous"));
             __builder2.AddComponentParameter(22, "Disabled", _busy || SelectedIndex == 0);
             __builder2.AddComponentParameter(23, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, PreviousAsync));
             __builder2.CloseComponent();
             __builder2.OpenComponent<HiButton>(24);
+            __builder2.AddComponentParameter(31, "Localization", Localization);
             __builder2.AddComponentParameter(25, "Text", SelectedIndex == Steps.Count - 1 ? Text("Confirm") : Text("Next"));
             __builder2.AddComponentParameter(26, "Busy", _busy);
             // This button stays enabled while busy; NextAsync ignores clicks during that time

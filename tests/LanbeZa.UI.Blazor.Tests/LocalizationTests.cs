@@ -26,10 +26,11 @@ public class LocalizationTests : BunitContext
                 field.Find("button").TextContent, panel.Find("section").GetAttribute("aria-label")!, panel.Find("p").TextContent];
         }
         Assert.Equal(["de:WeekCalendar", "de:PreviousWeek", "de:Today", "de:NextWeek", "de:NoEvents", "de:Unscheduled", "de:ShowPassword", "de:Notifications", "de:NoData"], Texts(new GermanTexts()));
-        // A cascaded service also reaches the components that others render inside them.
-        var cascaded = Render<Microsoft.AspNetCore.Components.CascadingValue<IHiLocalizationService>>(p => p.Add(x => x.Value, new GermanTexts())
-            .AddChildContent<HiNotificationPanel>(q => q.Add(x => x.Items, [new NotificationItem { Id = "n1", Title = "Build" }])));
-        Assert.Contains("de:Unread", cascaded.Markup);
+        // The service reaches the fields, buttons and summary that the form is built from.
+        var login = Render<HiLoginForm>(p => p.Add(x => x.Localization, new GermanTexts()).Add(x => x.Busy, true));
+        var shown = login.FindAll("*").SelectMany(e => e.ChildNodes.OfType<AngleSharp.Dom.IText>().Select(t => t.Data.Trim()).Concat(e.Attributes.Select(a => a.Value)));
+        Assert.Empty(shown.Intersect(typeof(CoreText).GetFields().Select(f => (string)f.GetRawConstantValue()!)));
+        Assert.Contains("de:ShowPassword", login.Markup);
         Assert.Equal([CoreText.WeekCalendar, CoreText.PreviousWeek, CoreText.Today, CoreText.NextWeek, CoreText.NoEvents, CoreText.Unscheduled, CoreText.ShowPassword, CoreText.Notifications, CoreText.NoData], Texts(null));
     }
 }
