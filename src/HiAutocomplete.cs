@@ -279,6 +279,8 @@ public class HiAutocomplete : HiFieldBase<string>, IAsyncDisposable
             content.AddAttribute(20, "disabled", Disabled || ReadOnly);
             content.AddAttribute(21, "aria-describedby", DescriptionIds);
             content.AddAttribute(22, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, SearchAsync));
+            // As Blazor's own binding does, so that a slower render never overwrites newer typing.
+            content.SetUpdatesAttributeName("value");
             content.AddAttribute(23, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, KeyAsync));
             content.CloseElement();
             content.AddMarkupContent(24, "\r\n");

@@ -59,6 +59,8 @@ public class HiOtpInput : HiFieldBase<string>
             childBuilder.AddAttribute(21, "aria-describedby", DescriptionIds);
             // oninput validates on each keystroke rather than on change.
             childBuilder.AddAttribute(22, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeAsync));
+            // As Blazor's own binding does, so that a slower render never overwrites newer typing.
+            childBuilder.SetUpdatesAttributeName("value");
             childBuilder.CloseElement();
         }));
         __builder.CloseComponent();

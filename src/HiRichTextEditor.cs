@@ -35,8 +35,8 @@ public class HiRichTextEditor : HiEditorBase
         __builder.AddComponentParameter(16, "Errors", Messages.ToArray());
         __builder.AddAttribute(17, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 =>
         {
-            // The plain textarea is the working input. The hidden surface below stays hidden
-            // unless something outside this component reveals it.
+            // The plain textarea is the named form input and the editor until the script module
+            // hides it and reveals its own editor in the surface below.
             __builder2.OpenElement(18, "textarea");
             __builder2.AddAttribute(19, "id", Id);
             __builder2.AddAttribute(20, "name", FieldName);

@@ -80,6 +80,8 @@ public class HiSearchField : HiFieldBase<string>
             __builder2.AddAttribute(19, "autocomplete", "off");
             __builder2.AddAttribute(20, "value", CurrentValueAsString);
             __builder2.AddAttribute(21, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, SearchAsync));
+            // As Blazor's own binding does, so that a slower render never overwrites newer typing.
+            __builder2.SetUpdatesAttributeName("value");
             __builder2.CloseElement();
         }));
         __builder.CloseComponent();

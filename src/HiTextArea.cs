@@ -185,6 +185,8 @@ public class HiTextArea : HiFieldBase<string>
             __builder2.AddAttribute(19, "value", CurrentValueAsString);
             __builder2.AddAttribute(20, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeTextAsync));
             __builder2.AddAttribute(21, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, InputAsync));
+            // As Blazor's own binding does, so that a slower render never overwrites newer typing.
+            __builder2.SetUpdatesAttributeName("value");
             __builder2.AddAttribute(22, "oncompositionstart", EventCallback.Factory.Create(this, StartComposition));
             __builder2.AddAttribute(23, "oncompositionend", EventCallback.Factory.Create(this, EndCompositionAsync));
             __builder2.AddContent(24, CurrentValueAsString);

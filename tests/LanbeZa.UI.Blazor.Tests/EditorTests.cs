@@ -26,10 +26,9 @@ public class EditorTests : BunitContext
         string? rich = null;
         var text = Render<HiRichTextEditor>(p => p.Add(x => x.Id, "notes").Add(x => x.Label, "Notes").Bind(x => x.Value, "", v => rich = v));
         Assert.Equal(["notes", "rich"], module.Invocations["createEditor"][^1].Arguments.Take(2));
-        text.Find("textarea").Change("<b>hi</b>");
+        // The browser's surface editor reports each edit.
+        await text.InvokeAsync(() => text.Instance.EditedAsync("<b>hi</b>"));
         Assert.Equal("<b>hi</b>", rich);
-        await text.InvokeAsync(() => text.Instance.EditedAsync("typed"));
-        Assert.Equal("typed", rich);
     }
 
     // Job 19: edits are ignored while read-only

@@ -128,7 +128,7 @@ export function observeToastFocus(id, ref) {
 }
 
 export function createCombobox(id, ref) {
-  const root = $(id + "-root");
+  const root = $(id + "-root"), input = $(id);
   let pressing = false; // a press inside the root must not dismiss before its click lands
   function onDocPointer(e) {
     if (root.contains(e.target)) { pressing = true; return; }
@@ -138,14 +138,20 @@ export function createCombobox(id, ref) {
   function onFocusOut(e) {
     if (!pressing && !root.contains(e.relatedTarget)) call(ref, "DismissAsync");
   }
+  // Enter on an active option only picks it (.NET's onkeydown); it must not submit a form.
+  function onKey(e) {
+    if (e.key === "Enter" && $(id + "-list") && input.getAttribute("aria-activedescendant")) e.preventDefault();
+  }
   document.addEventListener("pointerdown", onDocPointer);
   document.addEventListener("pointerup", onPointerEnd);
   root.addEventListener("focusout", onFocusOut);
+  input.addEventListener("keydown", onKey);
   return {
     destroy() {
       document.removeEventListener("pointerdown", onDocPointer);
       document.removeEventListener("pointerup", onPointerEnd);
       root.removeEventListener("focusout", onFocusOut);
+      input.removeEventListener("keydown", onKey);
     },
   };
 }
@@ -210,25 +216,37 @@ export function createTreeView(id) {
 }
 
 export function createEditor(id, kind, ref) {
-  // No Monaco or CodeMirror is bundled: the textarea #{id} stays the editor for both kinds
-  // ("code" and "rich"), the hidden #{id}-surface stays hidden, and "enhance" has no effect.
-  const el = $(id);
-  const sent = new Set(); // values reported but maybe not yet echoed back by .NET
+  // No Monaco or CodeMirror is bundled: both kinds ("code" and "rich") get a plain textarea of
+  // their own in #{id}-surface, and "enhance" has no effect. .NET renders the fallback textarea #{id}
+  // with the value on every render; it stays the named form input, hidden, so that a render never
+  // overwrites newer typing.
+  const fallback = $(id), surface = $(id + "-surface");
+  const label = document.querySelector(`label[for="${id}"]`);
+  if (label && !label.id) label.id = id + "-label";
+  const el = Object.assign(document.createElement("textarea"),
+    { className: "hi-input", rows: fallback.rows, maxLength: fallback.maxLength, value: fallback.value });
+  if (label) el.setAttribute("aria-labelledby", label.id);
+  if (kind === "code") el.spellcheck = false;
+  surface.append(el);
+  surface.hidden = false;
+  fallback.hidden = true;
+  const sent = []; // values reported, in order, whose echo from .NET has not come back yet
   function onInput() {
-    sent.add(el.value);
-    if (sent.size > 50) sent.delete(sent.values().next().value);
+    sent.push(el.value);
+    if (sent.length > 50) sent.shift();
     call(ref, "EditedAsync", el.value);
   }
   el.addEventListener("input", onInput);
-  if (kind === "code") el.spellcheck = false;
   return {
     update(value, readOnly, disabled, language, enhance) {
-      // A late echo of an earlier edit must not overwrite newer typing; other values are written.
-      if (value === el.value) sent.clear();
-      else if (!sent.has(value)) { el.value = value; sent.clear(); }
+      // Echoes come back in order, so one drops it and every earlier value still waiting. Only a
+      // value that is not the editor's and was not sent by it is written.
+      const echo = sent.indexOf(value);
+      if (echo >= 0) sent.splice(0, echo + 1);
+      else if (value !== el.value) el.value = value;
       el.readOnly = readOnly; el.disabled = disabled; el.dataset.hiLanguage = language ?? "text";
     },
-    destroy() { el.removeEventListener("input", onInput); },
+    destroy() { el.removeEventListener("input", onInput); el.remove(); },
   };
 }
 
