@@ -217,11 +217,10 @@ export function createTreeView(id) {
 
 export function createEditor(id, kind, ref) {
   // No Monaco or CodeMirror is bundled: both kinds ("code" and "rich") get a plain textarea of
-  // their own in #{id}-surface, and "enhance" has no effect. .NET renders the fallback textarea #{id}
-  // with the value on every render; it stays the named form input, hidden, so that a render never
-  // overwrites newer typing.
-  const fallback = $(id), surface = $(id + "-surface");
-  const label = document.querySelector(`label[for="${id}"]`);
+  // their own in #{id}-surface, and "enhance" has no effect. .NET renders the fallback textarea
+  // #{id} with the value on every render; it stays the named form input, hidden, so that a render
+  // never overwrites newer typing.
+  const fallback = $(id), surface = $(id + "-surface"), label = fallback.labels[0];
   if (label && !label.id) label.id = id + "-label";
   const el = Object.assign(document.createElement("textarea"),
     { className: "hi-input", rows: fallback.rows, maxLength: fallback.maxLength, value: fallback.value });

@@ -14,10 +14,11 @@ public static class HiDateTimeConversion
         return TimeZoneInfo.FindSystemTimeZoneById(timeZoneId);
     }
     /// <summary>
-    /// Parses yyyy-MM-ddTHH:mm or yyyy-MM-ddTHH:mm:ss, as a browser sends it, as a local time in the zone. Empty text is a valid null unless
-    /// required. A time in a daylight-saving gap is invalid; an ambiguous one lists both offsets in
-    /// Choices and is valid only once offsetMinutes names one. The minute must be on a multiple of
-    /// minuteStep counted from 1970-01-01T00:00, and the instant within min and max.
+    /// Parses yyyy-MM-ddTHH:mm, or yyyy-MM-ddTHH:mm:ss as a browser sends it, as a local time in the
+    /// zone. Empty text is a valid null unless required. A time in a daylight-saving gap is invalid;
+    /// an ambiguous one lists both offsets in Choices and is valid only once offsetMinutes names one.
+    /// The minute must be on a multiple of minuteStep counted from 1970-01-01T00:00, and the instant
+    /// within min and max.
     /// </summary>
     public static HiDateTimeResolution Resolve(string? localText, string timeZoneId, int? offsetMinutes, int minuteStep, DateTimeOffset? min, DateTimeOffset? max, bool required)
     {
