@@ -103,8 +103,11 @@ public class HiDatePicker : HiFieldBase<DateOnly?>
             // check in TryParseValueFromString.
             __builder2.AddAttribute(19, "min", Min is null ? null : Min.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             __builder2.AddAttribute(20, "max", Max is null ? null : Max.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-            __builder2.AddAttribute(21, "value", CurrentValueAsString);
+            __builder2.AddAttribute(21, "value", CurrentValueAsString ?? "");
             __builder2.AddAttribute(22, "onchange", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(this, ChangeAsync));
+            // As Blazor's own InputDate does, so that the "" a half-typed date sends is not
+            // written back and does not clear the other parts.
+            __builder2.SetUpdatesAttributeName("value");
             __builder2.CloseElement();
         }
         ));

@@ -119,10 +119,10 @@ public partial class HiDateTimePicker : HiFieldBase<DateTimeOffset?>
         return result;
     }
 
-    private async Task EditAsync(ChangeEventArgs args)
+    private async Task EditAsync(string? value)
     {
         if (Disabled || ReadOnly) return;
-        _buffer = args.Value?.ToString();
+        _buffer = value;
         // Typing a new time drops the earlier offset choice, since it may not apply to the new
         // local time.
         _offset = null;

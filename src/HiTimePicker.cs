@@ -86,7 +86,7 @@ public class HiTimePicker : HiFieldBase<TimeOnly?>
             __builder2.AddAttribute(10, "name", FieldName);
             __builder2.AddAttribute(11, "class", "hi-input");
             __builder2.AddAttribute(12, "type", "time");
-            __builder2.AddAttribute(13, "value", CurrentValueAsString);
+            __builder2.AddAttribute(13, "value", CurrentValueAsString ?? "");
             // A null bound yields a null attribute value, which Blazor leaves out of the markup.
             __builder2.AddAttribute(14, "min", Min?.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
             __builder2.AddAttribute(15, "max", Max?.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
@@ -97,6 +97,9 @@ public class HiTimePicker : HiFieldBase<TimeOnly?>
             __builder2.AddAttribute(20, "aria-invalid", Messages.Any().ToString().ToLowerInvariant());
             __builder2.AddAttribute(21, "aria-describedby", DescriptionIds);
             __builder2.AddAttribute(22, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeAsync));
+            // As Blazor's own InputDate does, so that the "" a half-typed time sends is not
+            // written back and does not clear the other parts.
+            __builder2.SetUpdatesAttributeName("value");
             __builder2.CloseElement();
         }));
         __builder.CloseComponent();
