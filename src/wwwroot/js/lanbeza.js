@@ -221,6 +221,7 @@ export function createEditor(id, kind, ref) {
   // #{id} with the value on every render; it stays the named form input, hidden, so that a render
   // never overwrites newer typing.
   const fallback = $(id), surface = $(id + "-surface"), label = fallback.labels[0];
+  const root = $(id + "-root"), feedback = root.querySelector(".hi-editor-feedback");
   if (label && !label.id) label.id = id + "-label";
   const el = Object.assign(document.createElement("textarea"),
     { className: "hi-input", rows: fallback.rows, maxLength: fallback.maxLength, value: fallback.value });
@@ -229,8 +230,19 @@ export function createEditor(id, kind, ref) {
   surface.append(el);
   surface.hidden = false;
   fallback.hidden = true;
+  // The rich kind is typed as plain text, and its status line says so.
+  if (kind === "rich") feedback.textContent = root.dataset.hiEditorUnavailable;
+  let shown = null; // what the status line showed before the fallback was reported invalid
+  function onInvalid() {
+    // The browser cannot show its message on the hidden fallback, so the status line does.
+    shown ??= feedback.textContent;
+    feedback.textContent = root.dataset.hiEditorInvalid;
+    el.focus();
+  }
+  fallback.addEventListener("invalid", onInvalid);
   const sent = []; // values reported, in order, whose echo from .NET has not come back yet
   function onInput() {
+    if (shown !== null) { feedback.textContent = shown; shown = null; }
     sent.push(el.value);
     if (sent.length > 50) sent.shift();
     call(ref, "EditedAsync", el.value);
@@ -244,8 +256,12 @@ export function createEditor(id, kind, ref) {
       if (echo >= 0) sent.splice(0, echo + 1);
       else if (value !== el.value) el.value = value;
       el.readOnly = readOnly; el.disabled = disabled; el.dataset.hiLanguage = language ?? "text";
+      // The hint and errors that describe the fallback describe the editor's own textarea.
+      const described = fallback.getAttribute("aria-describedby");
+      if (described) el.setAttribute("aria-describedby", described);
+      else el.removeAttribute("aria-describedby");
     },
-    destroy() { el.removeEventListener("input", onInput); el.remove(); },
+    destroy() { el.removeEventListener("input", onInput); fallback.removeEventListener("invalid", onInvalid); el.remove(); },
   };
 }
 
