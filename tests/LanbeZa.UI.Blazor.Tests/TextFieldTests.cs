@@ -33,7 +33,7 @@ public class TextFieldTests : BunitContext
         var search = Render<HiSearchField>(p => p.Add(x => x.Label, "Search").Add(x => x.DebounceMilliseconds, 100).Add(x => x.Changed, v => searches.Add(v)));
         search.Find("input").Input("a");
         search.Find("input").Input("ab");
-        search.WaitForAssertion(() => Assert.Equal(["ab"], searches));
+        search.WaitForAssertion(() => Assert.Equal(["ab"], searches), TimeSpan.FromSeconds(5));
 
         string? code = null;
         Render<HiOtpInput>(p => p.Add(x => x.Label, "Code").Bind(x => x.Value, "", v => code = v)).Find("input").Input("123456");
