@@ -241,6 +241,7 @@ export function createEditor(id, kind, ref) {
   }
   fallback.addEventListener("invalid", onInvalid);
   const sent = []; // values reported, in order, whose echo from .NET has not come back yet
+  let last = null; // the value .NET pushed last
   function onInput() {
     if (shown !== null) { feedback.textContent = shown; shown = null; }
     sent.push(el.value);
@@ -250,11 +251,14 @@ export function createEditor(id, kind, ref) {
   el.addEventListener("input", onInput);
   return {
     update(value, readOnly, disabled, language, enhance) {
-      // Echoes come back in order, so one drops it and every earlier value still waiting. Only a
-      // value that is not the editor's and was not sent by it is written.
+      // Echoes come back in order, so one drops it and every earlier value still waiting. A render
+      // for any other reason repeats the value .NET pushed last, and typing newer than that stays.
+      // Only a value that .NET changed, to one the editor did not send, is written, and the echoes
+      // still waiting are then forgotten.
       const echo = sent.indexOf(value);
       if (echo >= 0) sent.splice(0, echo + 1);
-      else if (value !== el.value) el.value = value;
+      else if (value !== last && value !== el.value) { el.value = value; sent.length = 0; }
+      last = value;
       el.readOnly = readOnly; el.disabled = disabled; el.dataset.hiLanguage = language ?? "text";
       // The hint and errors that describe the fallback describe the editor's own textarea.
       const described = fallback.getAttribute("aria-describedby");
