@@ -56,10 +56,13 @@ public class HiAutocomplete : HiFieldBase<string>, IAsyncDisposable
         if (firstRender)
         {
             // The path is resolved against BaseUri so the module loads under an app path base. The
-            // controller receives _reference so script can call DismissAsync.
+            // controller receives _reference so script can call DismissAsync. Disposal may come
+            // while the module loads, when the input is gone: no controller is created then, and
+            // disposal runs again for what the awaits made.
             _module = await JavaScript.InvokeAsync<IJSObjectReference>("import", new Uri(new(Navigation.BaseUri), "_content/LanbeZa.UI.Assets/js/lanbeza.js").AbsoluteUri);
             _reference = DotNetObjectReference.Create(this);
-            _controller = await _module.InvokeAsync<IJSObjectReference>("createCombobox", Id, _reference);
+            if (!_disposed) _controller = await _module.InvokeAsync<IJSObjectReference>("createCombobox", Id, _reference);
+            if (_disposed) await DisposeAsync();
         }
     }
     /// <inheritdoc />
@@ -175,13 +178,13 @@ public class HiAutocomplete : HiFieldBase<string>, IAsyncDisposable
         }
         if (!_open)
         {
-            // With a provider, the pending lookup opens the list. Filtering static Options here
-            // would show the wrong items.
+            // With a provider, the pending lookup opens the list, and a closed list reopens with
+            // the provider's last results. Filtering static Options here would show the wrong items.
             if (Provider is not null && _pending is not null)
             {
                 return; // an asynchronous lookup is still responsible for opening
             }
-            _options = Options.Where(x => x.Label.Contains(_search, StringComparison.CurrentCultureIgnoreCase)).Take(50).ToArray();
+            if (Provider is null) _options = Options.Where(x => x.Label.Contains(_search, StringComparison.CurrentCultureIgnoreCase)).Take(50).ToArray();
             _open = true;
         }
         // Keyboard navigation skips disabled options. With none enabled, the highlight is left
@@ -194,8 +197,8 @@ public class HiAutocomplete : HiFieldBase<string>, IAsyncDisposable
         var index = Array.IndexOf(enabled, _active);
         // Moves to the next or previous enabled option, wrapping at both ends. Example: with 3
         // enabled and position 0 active, ArrowUp gives (0 + 2 + 3) % 3 = 2, the last one. With
-        // nothing active, ArrowDown gives the first.
-        _active = enabled[(index + (args.Key == "ArrowDown" ? 1 : enabled.Length - 1) + enabled.Length) % enabled.Length];
+        // nothing active (-1), ArrowDown gives the first and ArrowUp (-1 + 3 + 3) % 3 = 2, the last.
+        _active = enabled[(index + (args.Key == "ArrowDown" ? 1 : index < 0 ? enabled.Length : enabled.Length - 1) + enabled.Length) % enabled.Length];
     }
     /// <summary>Performs the dismiss asynchronous operation for the autocomplete.</summary>
     [JSInvokable]

@@ -88,6 +88,15 @@ public class HiDateRangePicker : HiFieldBase<HiDateRange>
         ValidateRange(Range);
     }
     /// <summary>
+    /// A picker removed from a form that stays takes its range message along, so the form can
+    /// submit again.
+    /// </summary>
+    protected override void Dispose(bool disposing)
+    {
+        if (_rangeMessages is not null) { _rangeMessages.Clear(); EditContext?.NotifyValidationStateChanged(); }
+        base.Dispose(disposing);
+    }
+    /// <summary>
     /// Attempts to parse the value from string.
     /// </summary>
     /// <param name="value">The input value.</param>

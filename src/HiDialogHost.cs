@@ -68,13 +68,12 @@ public class HiDialogHost : HiComponentBase
     __builder.AddComponentParameter(2, "Open", true);
     __builder.AddComponentParameter(3, "Execute", Execute);
     __builder.AddComponentParameter(4, "Completed", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<LanbeZa.UI.Core.Models.DialogResult>(this, CompleteAsync));
-    __builder.AddAttribute(5, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
-        __builder2.AddContent(6, ChildContent);
-    }));
     // Keying by request Id makes a new request replace the HiDialog instance instead of reusing
     // the previous dialog's state.
     __builder.SetKey(request.Id);
     __builder.CloseComponent();
      }
+        // The wrapped content is rendered with or without a dialog, below it and not inside it.
+        __builder.AddContent(6, ChildContent);
     }
 }

@@ -47,13 +47,16 @@ public abstract class HiEditorBase : HiFieldBase<string>, IAsyncDisposable
             _module = await JavaScript.InvokeAsync<IJSObjectReference>(
                 "import",
                 new Uri(new Uri(Navigation.BaseUri), "_content/LanbeZa.UI.Assets/js/lanbeza.js").AbsoluteUri);
-            // This reference lets the browser editor call EditedAsync.
+            // This reference lets the browser editor call EditedAsync. Disposal may come while the
+            // module loads, when the textarea is gone: no editor is created then, and disposal runs
+            // again for what the awaits made.
             _reference = DotNetObjectReference.Create(this);
-            _controller = await _module.InvokeAsync<IJSObjectReference>(
+            if (!_disposed) _controller = await _module.InvokeAsync<IJSObjectReference>(
                 "createEditor",
                 Id,
                 EditorKind,
                 _reference);
+            if (_disposed) await DisposeAsync();
         }
         // The current state is pushed on every render, the first included. This is skipped once
         // disposed or when no controller was created.
@@ -110,7 +113,7 @@ public abstract class HiEditorBase : HiFieldBase<string>, IAsyncDisposable
             catch (JSDisconnectedException) { }
         }
         _reference?.Dispose();
-        if (_module != null) await _module.DisposeAsync();
+        if (_module != null) try { await _module.DisposeAsync(); } catch (JSDisconnectedException) { }
         GC.SuppressFinalize(this);
     }
 }

@@ -83,8 +83,10 @@ public abstract class HiFieldBase<T> : InputBase<T>
         if (Disabled || ReadOnly) return;
         // Assigning through CurrentValueAsString runs the type's parsing and EditContext
         // notification. A parse failure is reported as a validation message instead.
+        var before = CurrentValue;
         CurrentValueAsString = args.Value?.ToString();
-        // Changed receives the parsed CurrentValue after the assignment above.
-        await Changed.InvokeAsync(CurrentValue!);
+        // Changed receives the parsed CurrentValue after the assignment above, only when it differs
+        // from the value before: a parse failure or the same value raises nothing.
+        if (!EqualityComparer<T>.Default.Equals(before, CurrentValue)) await Changed.InvokeAsync(CurrentValue!);
     }
 }

@@ -83,6 +83,10 @@ public class ChoiceFieldTests : BunitContext
             .Add(x => x.Provider, (q, _) => { asked = q; return Task.FromResult<IReadOnlyList<HiSelectOption>>([new() { Id = "r", Label = "Rome" }]); }));
         provided.Find("input").Input("ro");
         Assert.Equal("ro", asked);
+        // Escape closes the list; ArrowDown reopens it with the provider's results.
+        provided.Find("input").KeyDown(new KeyboardEventArgs { Key = "Escape" });
+        provided.Find("input").KeyDown(new KeyboardEventArgs { Key = "ArrowDown" });
+        Assert.Equal(["Rome"], provided.FindAll("li").Select(li => li.TextContent));
         provided.Find("li button").Click();
         Assert.Equal("Rome", provided.Find("input").GetAttribute("value"));
 

@@ -1,3 +1,5 @@
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Components;
 namespace LanbeZa.UI.Blazor.Tests;
 
 public class DateTimeTests : BunitContext
@@ -19,6 +21,12 @@ public class DateTimeTests : BunitContext
         ranges.Find("#trip-end").Change("2024-05-01");
         Assert.Equal(new HiDateRange { Start = new(2024, 5, 10), End = new(2024, 5, 1) }, range);
         Assert.StartsWith("The value is not valid.", ranges.Find("[role=alert]").TextContent);
+        // Removed from a form that stays, the picker takes its range message along.
+        var context = new EditContext(new object());
+        var form = Render<CascadingValue<EditContext>>(p => p.Add(x => x.Value, context).AddChildContent<HiDateRangePicker>(r => r.Add(x => x.Label, "Trip").Add(x => x.Value, range)));
+        Assert.False(context.Validate());
+        form.Render(p => p.Add(x => x.Value, context).Add(x => x.ChildContent, (RenderFragment)(_ => { })));
+        Assert.True(context.Validate());
 
         TimeOnly? time = null;
         var times = Render<HiTimePicker>(p => p.Add(x => x.Label, "Time").Add(x => x.Min, new TimeOnly(9, 0)).Bind(x => x.Value, time, v => time = v));

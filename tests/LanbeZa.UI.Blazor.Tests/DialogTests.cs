@@ -91,11 +91,14 @@ public class DialogTests : BunitContext
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
         var service = new HiDialogService();
-        var host = Render<HiDialogHost>(p => p.Add(x => x.Service, service));
+        var host = Render<HiDialogHost>(p => p.Add(x => x.Service, service).AddChildContent("<main>App</main>"));
         Assert.Empty(host.FindAll("dialog"));
+        Assert.Equal("App", host.Find("main").TextContent);
         var first = service.ShowAsync(new DialogRequest { Title = "First", Actions = [new() { Id = "confirm", Label = "Confirm" }] });
         var second = service.ShowAsync(new DialogRequest { Title = "Second" });
         host.WaitForAssertion(() => Assert.Equal("First", host.Find("h2").TextContent));
+        Assert.Empty(host.FindAll("dialog main"));
+        Assert.Equal("App", host.Find("main").TextContent);
         host.Find("[data-hi-dialog-action=confirm]").Click();
         Assert.Equal(("confirm", false), ((await first).ActionId, (await first).Cancelled));
         host.WaitForAssertion(() => Assert.Equal("Second", host.Find("h2").TextContent));
