@@ -41,7 +41,7 @@ public class HiDialogHost : HiComponentBase
     /// Renders requested after disposal are dropped.
     /// </summary>
     private void Refresh() { if (!_disposed) _ = InvokeAsync(StateHasChanged); }
-    private void CompleteAsync(DialogResult result) => Service.Complete(result);
+    private void Complete(DialogResult result) => Service.Complete(result);
 
     /// <summary>Removes the subscription and clears orphaned dialog state.</summary>
     public override async ValueTask DisposeAsync()
@@ -67,7 +67,7 @@ public class HiDialogHost : HiComponentBase
     __builder.AddComponentParameter(1, "Request", request);
     __builder.AddComponentParameter(2, "Open", true);
     __builder.AddComponentParameter(3, "Execute", Execute);
-    __builder.AddComponentParameter(4, "Completed", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<LanbeZa.UI.Core.Models.DialogResult>(this, CompleteAsync));
+    __builder.AddComponentParameter(4, "Completed", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<LanbeZa.UI.Core.Models.DialogResult>(this, Complete));
     // Keying by request Id makes a new request replace the HiDialog instance instead of reusing
     // the previous dialog's state.
     __builder.SetKey(request.Id);

@@ -47,55 +47,55 @@ public class HiMfaForm : HiIdentityFormBase<HiMfaModel>
         __builder.AddComponentParameter(3, "class", "hi-identity-form");
         // Lowercased so ARIA gets "true"/"false" rather than "True"/"False".
         __builder.AddComponentParameter(4, "aria-busy", IsBusy.ToString().ToLowerInvariant());
-        __builder.AddAttribute(5, "ChildContent", new RenderFragment<EditContext>(context => __b =>
+        __builder.AddAttribute(5, "ChildContent", new RenderFragment<EditContext>(context => __builder2 =>
         {
-            __b.OpenComponent<DataAnnotationsValidator>(6);
-            __b.CloseComponent();
-            __b.OpenComponent<HiValidationSummary>(7);
-            __b.AddComponentParameter(32, "Localization", Localization);
-            __b.AddComponentParameter(8, "Errors", Errors);
-            __b.CloseComponent();
-            __b.AddMarkupContent(9, "\r\n");
-            __b.OpenComponent<HiOtpInput>(10);
-            __b.AddComponentParameter(33, "Localization", Localization);
-            __b.AddComponentParameter(11, "Label", CodeLabel ?? Text("VerificationCode"));
+            __builder2.OpenComponent<DataAnnotationsValidator>(6);
+            __builder2.CloseComponent();
+            __builder2.OpenComponent<HiValidationSummary>(7);
+            __builder2.AddComponentParameter(32, "Localization", Localization);
+            __builder2.AddComponentParameter(8, "Errors", Errors);
+            __builder2.CloseComponent();
+            __builder2.AddMarkupContent(9, "\r\n");
+            __builder2.OpenComponent<HiOtpInput>(10);
+            __builder2.AddComponentParameter(33, "Localization", Localization);
+            __builder2.AddComponentParameter(11, "Label", CodeLabel ?? Text("VerificationCode"));
             // The same Length drives the input and the submit check, so both agree on code size.
-            __b.AddComponentParameter(12, "Length", Length);
-            __b.AddComponentParameter(13, "Disabled", IsBusy || Disabled);
-            __b.AddComponentParameter(14, "Required", true);
-            __b.AddComponentParameter(15, "Value", Model.Code);
-            __b.AddComponentParameter(16, "ValueChanged", EventCallback.Factory.Create<string>(this, __value => Model.Code = __value));
-            __b.AddComponentParameter(17, "ValueExpression", (Expression<Func<string>>)(() => Model.Code));
-            __b.CloseComponent();
+            __builder2.AddComponentParameter(12, "Length", Length);
+            __builder2.AddComponentParameter(13, "Disabled", IsBusy || Disabled);
+            __builder2.AddComponentParameter(14, "Required", true);
+            __builder2.AddComponentParameter(15, "Value", Model.Code);
+            __builder2.AddComponentParameter(16, "ValueChanged", EventCallback.Factory.Create<string>(this, __value => Model.Code = __value));
+            __builder2.AddComponentParameter(17, "ValueExpression", (Expression<Func<string>>)(() => Model.Code));
+            __builder2.CloseComponent();
             if (Failure is not null)
             {
-                __b.OpenElement(18, "p");
-                __b.AddAttribute(19, "role", "alert");
-                __b.AddContent(20, Failure);
-                __b.CloseElement();
+                __builder2.OpenElement(18, "p");
+                __builder2.AddAttribute(19, "role", "alert");
+                __builder2.AddContent(20, Failure);
+                __builder2.CloseElement();
             }
 
             // The status paragraph is always rendered, even when empty, so the live region already
             // exists when a message arrives.
-            __b.OpenElement(21, "p");
-            __b.AddAttribute(22, "role", "status");
-            __b.AddContent(23, StatusMessage);
-            __b.CloseElement();
+            __builder2.OpenElement(21, "p");
+            __builder2.AddAttribute(22, "role", "status");
+            __builder2.AddContent(23, StatusMessage);
+            __builder2.CloseElement();
             if (_invalid)
             {
-                __b.OpenElement(24, "p");
-                __b.AddAttribute(25, "role", "alert");
-                __b.AddContent(26, Text("InvalidValue"));
-                __b.CloseElement();
+                __builder2.OpenElement(24, "p");
+                __builder2.AddAttribute(25, "role", "alert");
+                __builder2.AddContent(26, Text("InvalidValue"));
+                __builder2.CloseElement();
             }
 
-            __b.OpenComponent<HiButton>(27);
-            __b.AddComponentParameter(34, "Localization", Localization);
-            __b.AddComponentParameter(28, "Type", "submit");
-            __b.AddComponentParameter(29, "Text", Labels.Submit ?? Text("Confirm"));
-            __b.AddComponentParameter(30, "Busy", IsBusy);
-            __b.AddComponentParameter(31, "Disabled", Disabled);
-            __b.CloseComponent();
+            __builder2.OpenComponent<HiButton>(27);
+            __builder2.AddComponentParameter(34, "Localization", Localization);
+            __builder2.AddComponentParameter(28, "Type", "submit");
+            __builder2.AddComponentParameter(29, "Text", Labels.Submit ?? Text("Confirm"));
+            __builder2.AddComponentParameter(30, "Busy", IsBusy);
+            __builder2.AddComponentParameter(31, "Disabled", Disabled);
+            __builder2.CloseComponent();
         }));
         __builder.CloseComponent();
     }

@@ -25,10 +25,10 @@ public class HiMultiSelect : HiFieldBase<string[]>
         var selected = args.Value as string[] ?? Array.Empty<string>();
         // Ids already selected on disabled options are carried over; ids matching no listed option
         // are dropped.
-        var hidden = (Value ?? Array.Empty<string>()).Where(id => Options.Any(x => x.Id == id && x.Disabled));
+        var locked = (Value ?? Array.Empty<string>()).Where(id => Options.Any(x => x.Id == id && x.Disabled));
         // With a enabled and b locked and already selected, an event of ["a","a","b"] yields
         // ["a","b"].
-        CurrentValue = selected.Where(id => Options.Any(x => x.Id == id && !x.Disabled)).Concat(hidden).Distinct().ToArray();
+        CurrentValue = selected.Where(id => Options.Any(x => x.Id == id && !x.Disabled)).Concat(locked).Distinct().ToArray();
         await Changed.InvokeAsync(CurrentValue);
     }
 
@@ -53,29 +53,29 @@ public class HiMultiSelect : HiFieldBase<string[]>
         __builder.AddComponentParameter(4, "Required", Required);
         __builder.AddComponentParameter(5, "Errors", Messages.ToArray());
         __builder.AddComponentParameter(6, "Class", Class);
-        __builder.AddAttribute(7, "ChildContent", new RenderFragment(__b =>
+        __builder.AddAttribute(7, "ChildContent", new RenderFragment(__builder2 =>
         {
-            __b.OpenElement(8, "select");
-            __b.AddAttribute(9, "id", Id);
-            __b.AddAttribute(10, "name", FieldName);
-            __b.AddAttribute(11, "class", "hi-input");
-            __b.AddAttribute(12, "multiple");
-            __b.AddAttribute(13, "size", "5");
-            __b.AddAttribute(14, "disabled", Disabled || ReadOnly);
-            __b.AddAttribute(15, "required", Required);
-            __b.AddAttribute(16, "aria-invalid", Messages.Any().ToString().ToLowerInvariant());
-            __b.AddAttribute(17, "aria-describedby", DescriptionIds);
-            __b.AddAttribute(18, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, SelectAsync));
+            __builder2.OpenElement(8, "select");
+            __builder2.AddAttribute(9, "id", Id);
+            __builder2.AddAttribute(10, "name", FieldName);
+            __builder2.AddAttribute(11, "class", "hi-input");
+            __builder2.AddAttribute(12, "multiple");
+            __builder2.AddAttribute(13, "size", "5");
+            __builder2.AddAttribute(14, "disabled", Disabled || ReadOnly);
+            __builder2.AddAttribute(15, "required", Required);
+            __builder2.AddAttribute(16, "aria-invalid", Messages.Any().ToString().ToLowerInvariant());
+            __builder2.AddAttribute(17, "aria-describedby", DescriptionIds);
+            __builder2.AddAttribute(18, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, SelectAsync));
             foreach (var option in Options)
             {
-                __b.OpenElement(19, "option");
-                __b.AddAttribute(20, "value", option.Id);
-                __b.AddAttribute(21, "selected", (Value ?? Array.Empty<string>()).Contains(option.Id));
-                __b.AddAttribute(22, "disabled", option.Disabled);
-                __b.AddContent(23, option.Label);
-                __b.CloseElement();
+                __builder2.OpenElement(19, "option");
+                __builder2.AddAttribute(20, "value", option.Id);
+                __builder2.AddAttribute(21, "selected", (Value ?? Array.Empty<string>()).Contains(option.Id));
+                __builder2.AddAttribute(22, "disabled", option.Disabled);
+                __builder2.AddContent(23, option.Label);
+                __builder2.CloseElement();
             }
-            __b.CloseElement();
+            __builder2.CloseElement();
         }));
         __builder.CloseComponent();
     }

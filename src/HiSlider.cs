@@ -59,29 +59,29 @@ public class HiSlider : HiFieldBase<decimal?>
         __builder.AddComponentParameter(4, "Required", Required);
         __builder.AddComponentParameter(5, "Errors", Messages.ToArray());
         __builder.AddComponentParameter(6, "Class", Class);
-        __builder.AddAttribute(7, "ChildContent", (RenderFragment)(input =>
+        __builder.AddAttribute(7, "ChildContent", (RenderFragment)(__builder2 =>
         {
-            input.OpenElement(8, "input");
-            input.AddMultipleAttributes(9, SafeAttributes);
-            input.AddAttribute(10, "id", Id);
-            input.AddAttribute(11, "name", FieldName);
-            input.AddAttribute(12, "class", "hi-input " + CssClass);
+            __builder2.OpenElement(8, "input");
+            __builder2.AddMultipleAttributes(9, SafeAttributes);
+            __builder2.AddAttribute(10, "id", Id);
+            __builder2.AddAttribute(11, "name", FieldName);
+            __builder2.AddAttribute(12, "class", "hi-input " + CssClass);
             // ReadOnly also disables the input, because range inputs ignore the readonly
             // attribute.
-            input.AddAttribute(13, "disabled", Disabled || ReadOnly);
-            input.AddAttribute(14, "readonly", ReadOnly);
-            input.AddAttribute(15, "required", Required);
-            input.AddAttribute(16, "aria-invalid", Messages.Any().ToString().ToLowerInvariant());
-            input.AddAttribute(17, "aria-describedby", DescriptionIds);
-            input.AddAttribute(18, "type", "range");
+            __builder2.AddAttribute(13, "disabled", Disabled || ReadOnly);
+            __builder2.AddAttribute(14, "readonly", ReadOnly);
+            __builder2.AddAttribute(15, "required", Required);
+            __builder2.AddAttribute(16, "aria-invalid", Messages.Any().ToString().ToLowerInvariant());
+            __builder2.AddAttribute(17, "aria-describedby", DescriptionIds);
+            __builder2.AddAttribute(18, "type", "range");
             // A null bound gives a null attribute, which is left out, so the browser's default
             // range applies.
-            input.AddAttribute(19, "min", Min?.ToString(CultureInfo.InvariantCulture));
-            input.AddAttribute(20, "max", Max?.ToString(CultureInfo.InvariantCulture));
-            input.AddAttribute(21, "step", Step.ToString(CultureInfo.InvariantCulture));
-            input.AddAttribute(22, "value", CurrentValueAsString);
-            input.AddAttribute(23, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeAsync));
-            input.CloseElement();
+            __builder2.AddAttribute(19, "min", Min?.ToString(CultureInfo.InvariantCulture));
+            __builder2.AddAttribute(20, "max", Max?.ToString(CultureInfo.InvariantCulture));
+            __builder2.AddAttribute(21, "step", Step.ToString(CultureInfo.InvariantCulture));
+            __builder2.AddAttribute(22, "value", CurrentValueAsString);
+            __builder2.AddAttribute(23, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeAsync));
+            __builder2.CloseElement();
         }));
         __builder.CloseComponent();
     }

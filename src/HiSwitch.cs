@@ -35,27 +35,27 @@ public class HiSwitch : HiFieldBase<bool>
         builder.AddComponentParameter(4, "Required", this.Required);
         builder.AddComponentParameter(5, "Errors", this.Messages.ToArray());
         builder.AddComponentParameter(6, "Class", this.Class);
-        builder.AddAttribute(7, "ChildContent", (RenderFragment)(builder =>
+        builder.AddAttribute(7, "ChildContent", (RenderFragment)(content =>
         {
-            builder.OpenElement(8, "input");
-            builder.AddMultipleAttributes(9, this.SafeAttributes);
-            builder.AddAttribute(10, "id", this.Id);
-            builder.AddAttribute(11, "name", this.FieldName);
-            builder.AddAttribute(12, "class", "hi-input " + this.CssClass);
+            content.OpenElement(8, "input");
+            content.AddMultipleAttributes(9, this.SafeAttributes);
+            content.AddAttribute(10, "id", this.Id);
+            content.AddAttribute(11, "name", this.FieldName);
+            content.AddAttribute(12, "class", "hi-input " + this.CssClass);
             // Browsers ignore readonly on checkboxes, so ReadOnly also disables the input.
-            builder.AddAttribute(13, "disabled", this.Disabled || this.ReadOnly);
-            builder.AddAttribute(14, "readonly", this.ReadOnly);
-            builder.AddAttribute(15, "required", this.Required);
+            content.AddAttribute(13, "disabled", this.Disabled || this.ReadOnly);
+            content.AddAttribute(14, "readonly", this.ReadOnly);
+            content.AddAttribute(15, "required", this.Required);
             // bool.ToString gives "True"/"False"; ARIA needs lowercase tokens.
-            builder.AddAttribute(16, "aria-invalid", this.Messages.Any().ToString().ToLowerInvariant());
-            builder.AddAttribute(17, "aria-describedby", this.DescriptionIds);
-            builder.AddAttribute(18, "type", "checkbox");
-            builder.AddAttribute(19, "role", "switch");
+            content.AddAttribute(16, "aria-invalid", this.Messages.Any().ToString().ToLowerInvariant());
+            content.AddAttribute(17, "aria-describedby", this.DescriptionIds);
+            content.AddAttribute(18, "type", "checkbox");
+            content.AddAttribute(19, "role", "switch");
             // Mirrors checked for the switch role, lowercased the same way.
-            builder.AddAttribute(20, "aria-checked", this.CurrentValue.ToString().ToLowerInvariant());
-            builder.AddAttribute(21, "checked", this.CurrentValue);
-            builder.AddAttribute(22, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, this.ToggleAsync));
-            builder.CloseElement();
+            content.AddAttribute(20, "aria-checked", this.CurrentValue.ToString().ToLowerInvariant());
+            content.AddAttribute(21, "checked", this.CurrentValue);
+            content.AddAttribute(22, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, this.ToggleAsync));
+            content.CloseElement();
         }));
         builder.CloseComponent();
     }

@@ -38,11 +38,11 @@ public partial class HiTable<TItem> : HiComponentBase
     {
         // Works on a copy, so the caller's set is not changed and the callback gets a new
         // instance.
-        var selected_keys = SelectedKeys.ToHashSet();
-        if (selected) selected_keys.Add(key);
-        else selected_keys.Remove(key);
+        var keys = SelectedKeys.ToHashSet();
+        if (selected) keys.Add(key);
+        else keys.Remove(key);
 
-        return SelectedKeysChanged.InvokeAsync(selected_keys);
+        return SelectedKeysChanged.InvokeAsync(keys);
     }
 
     protected override void OnParametersSet()
@@ -56,8 +56,8 @@ public partial class HiTable<TItem> : HiComponentBase
 
         // Only the rows that render (the first PageSize after Normalize) are checked, the same as
         // the markup. They are keyed by RowKey, so blank or duplicate keys are rejected.
-        var row_keys = Result.Items.Take(Query.Normalize().PageSize).Select(RowKey).ToArray();
-        if (row_keys.Any(string.IsNullOrWhiteSpace) || row_keys.Distinct().Count() != row_keys.Length)
+        var rowKeys = Result.Items.Take(Query.Normalize().PageSize).Select(RowKey).ToArray();
+        if (rowKeys.Any(string.IsNullOrWhiteSpace) || rowKeys.Distinct().Count() != rowKeys.Length)
             throw new ArgumentException("Nonempty unique row keys required.");
     }
 }

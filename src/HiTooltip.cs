@@ -21,7 +21,7 @@ public class HiTooltip : HiComponentBase
     /// <summary>
     /// Only clears the flag. Escape hides the tip while focus stays on the trigger.
     /// </summary>
-    private void KeyAsync(KeyboardEventArgs args)
+    private void Key(KeyboardEventArgs args)
     {
         if (args.Key == "Escape")
         {
@@ -74,7 +74,7 @@ public class HiTooltip : HiComponentBase
         __builder.AddAttribute(4, "onmouseleave", EventCallback.Factory.Create<MouseEventArgs>(this, () => _open = false));
         __builder.AddAttribute(5, "onfocusin", EventCallback.Factory.Create<FocusEventArgs>(this, () => _open = true));
         __builder.AddAttribute(6, "onfocusout", EventCallback.Factory.Create<FocusEventArgs>(this, () => _open = false));
-        __builder.AddAttribute(7, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, KeyAsync));
+        __builder.AddAttribute(7, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, Key));
         __builder.OpenElement(8, "button");
         __builder.AddAttribute(9, "class", "hi-button hi-button-secondary");
         __builder.AddAttribute(10, "type", "button");

@@ -42,12 +42,12 @@ public class HiTreeView : HiComponentBase
     }
     void Index(IReadOnlyList<HiKeyValueItem> items)
     {
-        foreach (var i in items)
+        foreach (var item in items)
         {
             // Keys drive DOM ids and expansion state, so a blank or repeated key anywhere in the
             // tree throws. Indexes follow pre-order: a root is 0 and its first child 1.
-            if (string.IsNullOrWhiteSpace(i.Key) || !_indexes.TryAdd(i.Key, _indexes.Count)) throw new ArgumentException("Tree keys must be unique and nonempty.");
-            Index(i.Children);
+            if (string.IsNullOrWhiteSpace(item.Key) || !_indexes.TryAdd(item.Key, _indexes.Count)) throw new ArgumentException("Tree keys must be unique and nonempty.");
+            Index(item.Children);
         }
     }
     /// <summary>
@@ -84,14 +84,14 @@ public class HiTreeView : HiComponentBase
     {
         // Moves are clamped to the ends of the visible list and do not wrap. Setting _focus makes
         // OnAfterRenderAsync move DOM focus after the re-render.
-        var i = Visible().ToArray();
-        var index = Array.FindIndex(i, x => x.Key == item.Key);
+        var visible = Visible().ToArray();
+        var index = Array.FindIndex(visible, x => x.Key == item.Key);
         switch (e.Key)
         {
-            case "ArrowDown": _active = i[Math.Min(i.Length - 1, index + 1)].Key; _focus = _active; return;
-            case "ArrowUp": _active = i[Math.Max(0, index - 1)].Key; _focus = _active; return;
-            case "Home": _active = i[0].Key; _focus = _active; return;
-            case "End": _active = i[^1].Key; _focus = _active; return;
+            case "ArrowDown": _active = visible[Math.Min(visible.Length - 1, index + 1)].Key; _focus = _active; return;
+            case "ArrowUp": _active = visible[Math.Max(0, index - 1)].Key; _focus = _active; return;
+            case "Home": _active = visible[0].Key; _focus = _active; return;
+            case "End": _active = visible[^1].Key; _focus = _active; return;
             case "ArrowRight":
                 if (item.Children.Count > 0)
                 {
@@ -113,10 +113,10 @@ public class HiTreeView : HiComponentBase
     }
     static HiKeyValueItem? Parent(IReadOnlyList<HiKeyValueItem> items, string key)
     {
-        foreach (var e in items)
+        foreach (var item in items)
         {
-            if (e.Children.Any(x => x.Key == key)) return e;
-            var found = Parent(e.Children, key);
+            if (item.Children.Any(x => x.Key == key)) return item;
+            var found = Parent(item.Children, key);
             if (found is not null) return found;
         }
         return null;

@@ -58,7 +58,7 @@ public class HiValidationSummary : HiComponentBase
         if (Errors.Count > 0)
         {
             __builder.OpenElement(7, "ul");
-            foreach (var e in Errors) { __builder.OpenElement(8, "li"); __builder.AddContent(9, e); __builder.CloseElement(); }
+            foreach (var error in Errors) { __builder.OpenElement(8, "li"); __builder.AddContent(9, error); __builder.CloseElement(); }
             __builder.CloseElement();
         }
         __builder.CloseElement();
