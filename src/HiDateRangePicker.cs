@@ -67,9 +67,9 @@ public class HiDateRangePicker : HiFieldBase<HiDateRange>
     {
         // The range is invalid when the start is after the end, when either set end lies outside
         // the inclusive Min/Max, or when Required and either end is missing. Equal start and end
-        // is valid, and a missing end is only an error when Required. Since && binds tighter than
-        // ||, each clause stands alone.
-        _invalid = value.Start is { } s && value.End is { } e && s > e || value.Start is { } bs && Min is { } mn && bs < mn || value.Start is { } xs && Max is { } xm && xs > xm || value.End is { } be && Min is { } emn && be < emn || value.End is { } ee && Max is { } exm && ee > exm || Required && (value.Start is null || value.End is null);
+        // is valid, and a missing end is only an error when Required: a comparison with a missing
+        // end or bound is false.
+        _invalid = value.Start > value.End || value.Start < Min || value.Start > Max || value.End < Min || value.End > Max || Required && (value.Start is null || value.End is null);
         if (EditContext is null) return;
         // Clearing before adding keeps at most one range message for this field across repeated
         // validations.
