@@ -263,7 +263,7 @@ public class HiAutocomplete : HiFieldBase<string>, IAsyncDisposable
         builder.AddComponentParameter(4, "Label", Label);
         builder.AddComponentParameter(5, "Hint", Hint);
         builder.AddComponentParameter(6, "Required", Required);
-        builder.AddComponentParameter(7, "Errors", (IReadOnlyList<string>)Messages.ToArray());
+        builder.AddComponentParameter(7, "Errors", Messages.ToArray());
         builder.AddAttribute(8, "ChildContent", (RenderFragment)(content =>
         {
             content.OpenElement(9, "input");
@@ -302,12 +302,11 @@ public class HiAutocomplete : HiFieldBase<string>, IAsyncDisposable
                 content.AddAttribute(33, "aria-label", Label);
                 for (var index = 0; index < _options.Count; index++)
                 {
-                    var position = index;
-                    var item = _options[position];
+                    var item = _options[index];
                     content.OpenElement(34, "li");
-                    content.AddAttribute(35, "id", $"{Id}-option-{position}");
+                    content.AddAttribute(35, "id", $"{Id}-option-{index}");
                     content.AddAttribute(36, "role", "option");
-                    content.AddAttribute(37, "aria-selected", (_active == position).ToString().ToLowerInvariant());
+                    content.AddAttribute(37, "aria-selected", (_active == index).ToString().ToLowerInvariant());
                     content.AddAttribute(38, "aria-disabled", item.Disabled.ToString().ToLowerInvariant());
                     content.OpenElement(39, "button");
                     content.AddAttribute(40, "type", "button");

@@ -74,18 +74,17 @@ public class HiBarChart : HiChartBase
         // values, or the indexing below throws.
         for (var index = 0; index < Data.Labels.Count; index++)
         {
-            var row = index;
             builder.OpenElement(40, "tr");
             builder.OpenElement(41, "th");
             builder.AddAttribute(42, "scope", "row");
-            builder.AddContent(43, Data.Labels[row]);
+            builder.AddContent(43, Data.Labels[index]);
             builder.CloseElement();
             foreach (var series in Data.Series)
             {
                 builder.OpenElement(44, "td");
                 // Values are nullable, and empty points are still formatted so each row keeps a
                 // cell per series.
-                builder.AddContent(45, FormatValue(series.Values[row]));
+                builder.AddContent(45, FormatValue(series.Values[index]));
                 builder.CloseElement();
             }
             builder.CloseElement();

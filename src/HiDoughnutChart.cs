@@ -70,18 +70,17 @@ __builder.CloseElement();
 __builder.OpenElement(39, "tbody");
     for (var index = 0; index < Data.Labels.Count; index++)
     {
-var capturedIndex = index;
 __builder.OpenElement(40, "tr");
 __builder.OpenElement(41, "th");
 __builder.AddAttribute(42, "scope", "row");
-__builder.AddContent(43, Data.Labels[capturedIndex]);
+__builder.AddContent(43, Data.Labels[index]);
 __builder.CloseElement();
         foreach (var series in Data.Series)
         {
 __builder.OpenElement(44, "td");
 // Each series needs at least Data.Labels.Count values. A shorter Values list throws here while
 // rendering.
-__builder.AddContent(45, FormatValue(series.Values[capturedIndex]));
+__builder.AddContent(45, FormatValue(series.Values[index]));
 __builder.CloseElement();
         }
 __builder.CloseElement();

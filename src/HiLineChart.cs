@@ -67,18 +67,17 @@ public class HiLineChart : HiChartBase
         __builder.CloseElement();
         __builder.CloseElement();
         __builder.OpenElement(39, "tbody");
-        // Each row reads series.Values[position], so every series needs at least Labels.Count
+        // Each row reads series.Values[index], so every series needs at least Labels.Count
         // values. A shorter series throws while rendering.
         for (var index = 0; index < Data.Labels.Count; index++) {
-            var position = index;
             __builder.OpenElement(40, "tr");
             __builder.OpenElement(41, "th");
             __builder.AddAttribute(42, "scope", "row");
-            __builder.AddContent(43, Data.Labels[position]);
+            __builder.AddContent(43, Data.Labels[index]);
             __builder.CloseElement();
             foreach (var series in Data.Series) {
                 __builder.OpenElement(44, "td");
-                __builder.AddContent(45, FormatValue(series.Values[position]));
+                __builder.AddContent(45, FormatValue(series.Values[index]));
                 __builder.CloseElement();
             }
             __builder.CloseElement();

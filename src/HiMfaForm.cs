@@ -40,7 +40,7 @@ public class HiMfaForm : HiIdentityFormBase<HiMfaModel>
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<EditForm>(0);
-        __builder.AddComponentParameter(1, "EditContext", Context!);
+        __builder.AddComponentParameter(1, "EditContext", Context);
         // OnValidSubmit fires only when the EditContext validates; _invalid is set only here, so
         // its alert reflects the last submit attempt, not live typing.
         __builder.AddComponentParameter(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, ValidateAndSubmitAsync));

@@ -65,16 +65,15 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
     // One row per label and one cell per series. Every series needs at least Labels.Count values,
     // or the indexing below throws.
     for(var index=0;index<Data.Labels.Count;index++){
-        var row=index;
         __builder.OpenElement(40, "tr");
         __builder.OpenElement(41, "th");
         __builder.AddAttribute(42, "scope", "row");
-        __builder.AddContent(43, Data.Labels[row]);
+        __builder.AddContent(43, Data.Labels[index]);
         __builder.CloseElement();
         foreach(var series in Data.Series){
             __builder.OpenElement(44, "td");
             // FormatValue also receives null entries.
-            __builder.AddContent(45, FormatValue(series.Values[row]));
+            __builder.AddContent(45, FormatValue(series.Values[index]));
             __builder.CloseElement();}
         __builder.CloseElement();}
     __builder.CloseElement();

@@ -70,18 +70,17 @@ public class HiSparkline : HiChartBase
         builder.OpenElement(39, "tbody");
         for (var index = 0; index < this.Data.Labels.Count; index++)
         {
-            var item = index;
             builder.OpenElement(40, "tr");
             builder.OpenElement(41, "th");
             builder.AddAttribute(42, "scope", "row");
-            builder.AddContent(43, this.Data.Labels[item]);
+            builder.AddContent(43, this.Data.Labels[index]);
             builder.CloseElement();
             foreach (var series in this.Data.Series)
             {
                 builder.OpenElement(44, "td");
                 // Each series must hold at least Labels.Count values, or indexing throws. Null
                 // entries are passed to FormatValue.
-                builder.AddContent(45, this.FormatValue(series.Values[item]));
+                builder.AddContent(45, this.FormatValue(series.Values[index]));
                 builder.CloseElement();
             }
             builder.CloseElement();

@@ -75,18 +75,17 @@ public class HiTimeSeriesChart : HiChartBase
         __builder.OpenElement(39, "tbody");
         for (var index = 0; index < Data.Labels.Count; index++)
         {
-            var captured = index;
             __builder.OpenElement(40, "tr");
             __builder.OpenElement(41, "th");
             __builder.AddAttribute(42, "scope", "row");
-            __builder.AddContent(43, Data.Labels[captured]);
+            __builder.AddContent(43, Data.Labels[index]);
             __builder.CloseElement();
             foreach (var series in Data.Series)
             {
                 __builder.OpenElement(44, "td");
                 // Each series is read at the label's index, so every series needs at least
                 // Data.Labels.Count values. Null values reach FormatValue as they are.
-                __builder.AddContent(45, FormatValue(series.Values[captured]));
+                __builder.AddContent(45, FormatValue(series.Values[index]));
                 __builder.CloseElement();
             }
             __builder.CloseElement();

@@ -86,10 +86,9 @@ public class HiToast : HiComponentBase
         }
 
         _failure = null;
-        var id = Message.Id;
         try
         {
-            await ActionRequested.InvokeAsync(new HiToastActionInvocation(id, action.Id));
+            await ActionRequested.InvokeAsync(new HiToastActionInvocation(Message.Id, action.Id));
         }
         catch (Exception)
         {
