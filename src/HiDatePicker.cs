@@ -79,15 +79,15 @@ public class HiDatePicker : HiFieldBase<DateOnly?>
     {
         __builder.OpenComponent<HiFormField>(0);
         __builder.AddComponentParameter(23, "Localization", Localization);
-        __builder.AddComponentParameter(1, "InputId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Id));
-        __builder.AddComponentParameter(2, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Label));
-        __builder.AddComponentParameter(3, "Hint", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Hint));
-        __builder.AddComponentParameter(4, "Required", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Required));
-        __builder.AddComponentParameter(5, "Errors", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Collections.Generic.IReadOnlyList<string>>(((global::System.Collections.Generic.IReadOnlyList<string>)(Messages.ToArray()))));
-        __builder.AddComponentParameter(6, "Class", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Class));
-        __builder.AddAttribute(7, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+        __builder.AddComponentParameter(1, "InputId", Id);
+        __builder.AddComponentParameter(2, "Label", Label);
+        __builder.AddComponentParameter(3, "Hint", Hint);
+        __builder.AddComponentParameter(4, "Required", Required);
+        __builder.AddComponentParameter(5, "Errors", Messages.ToArray());
+        __builder.AddComponentParameter(6, "Class", Class);
+        __builder.AddAttribute(7, "ChildContent", (RenderFragment)((__builder2) => {
             __builder2.OpenElement(8, "input");
-            __builder2.AddMultipleAttributes(9, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Collections.Generic.IEnumerable<global::System.Collections.Generic.KeyValuePair<global::System.String, global::System.Object>>>(SafeAttributes));
+            __builder2.AddMultipleAttributes(9, SafeAttributes);
             __builder2.AddAttribute(10, "id", Id);
             __builder2.AddAttribute(11, "name", FieldName);
             __builder2.AddAttribute(12, "class", "hi-input " + CssClass);
@@ -104,7 +104,7 @@ public class HiDatePicker : HiFieldBase<DateOnly?>
             __builder2.AddAttribute(19, "min", Min is null ? null : Min.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             __builder2.AddAttribute(20, "max", Max is null ? null : Max.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             __builder2.AddAttribute(21, "value", CurrentValueAsString ?? "");
-            __builder2.AddAttribute(22, "onchange", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(this, ChangeAsync));
+            __builder2.AddAttribute(22, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeAsync));
             // As Blazor's own InputDate does, so that the "" a half-typed date sends is not
             // written back and does not clear the other parts.
             __builder2.SetUpdatesAttributeName("value");

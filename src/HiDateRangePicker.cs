@@ -120,34 +120,34 @@ public class HiDateRangePicker : HiFieldBase<HiDateRange>
         __builder.AddComponentParameter(34, "Localization", Localization);
         // The child Id and Name derive from this component's Id and FieldName, keeping the two
         // inputs distinct and mapped to Start and End.
-        __builder.AddComponentParameter(6, "Id", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Id + "-start"));
-        __builder.AddComponentParameter(7, "Name", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(FieldName + ".Start"));
-        __builder.AddComponentParameter(8, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(StartLabel));
-        __builder.AddComponentParameter(9, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::System.DateOnly>>(Range.Start));
+        __builder.AddComponentParameter(6, "Id", Id + "-start");
+        __builder.AddComponentParameter(7, "Name", FieldName + ".Start");
+        __builder.AddComponentParameter(8, "Label", StartLabel);
+        __builder.AddComponentParameter(9, "Value", Range.Start);
         // Both children get the same Min and Max, so each end is bounded individually. Only the
         // start-after-end rule is enforced here.
-        __builder.AddComponentParameter(10, "Min", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::System.DateOnly>>(Min));
-        __builder.AddComponentParameter(11, "Max", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::System.DateOnly>>(Max));
-        __builder.AddComponentParameter(12, "Disabled", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Disabled));
-        __builder.AddComponentParameter(13, "ReadOnly", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(ReadOnly));
-        __builder.AddComponentParameter(14, "Required", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Required));
+        __builder.AddComponentParameter(10, "Min", Min);
+        __builder.AddComponentParameter(11, "Max", Max);
+        __builder.AddComponentParameter(12, "Disabled", Disabled);
+        __builder.AddComponentParameter(13, "ReadOnly", ReadOnly);
+        __builder.AddComponentParameter(14, "Required", Required);
         // Child changes go through StartAsync/EndAsync, which merge each edit into the whole range
         // instead of replacing it.
-        __builder.AddComponentParameter(15, "Changed", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.Nullable<global::System.DateOnly>>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.DateOnly?>(this, StartAsync)));
+        __builder.AddComponentParameter(15, "Changed", EventCallback.Factory.Create<DateOnly?>(this, StartAsync));
         __builder.CloseComponent();
         __builder.AddMarkupContent(16, "\r\n");
         __builder.OpenComponent<HiDatePicker>(17);
         __builder.AddComponentParameter(35, "Localization", Localization);
-        __builder.AddComponentParameter(18, "Id", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(Id + "-end"));
-        __builder.AddComponentParameter(19, "Name", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(FieldName + ".End"));
-        __builder.AddComponentParameter(20, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string?>(EndLabel));
-        __builder.AddComponentParameter(21, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::System.DateOnly>>(Range.End));
-        __builder.AddComponentParameter(22, "Min", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::System.DateOnly>>(Min));
-        __builder.AddComponentParameter(23, "Max", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::System.DateOnly>>(Max));
-        __builder.AddComponentParameter(24, "Disabled", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Disabled));
-        __builder.AddComponentParameter(25, "ReadOnly", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(ReadOnly));
-        __builder.AddComponentParameter(26, "Required", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Required));
-        __builder.AddComponentParameter(27, "Changed", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.Nullable<global::System.DateOnly>>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.DateOnly?>(this, EndAsync)));
+        __builder.AddComponentParameter(18, "Id", Id + "-end");
+        __builder.AddComponentParameter(19, "Name", FieldName + ".End");
+        __builder.AddComponentParameter(20, "Label", EndLabel);
+        __builder.AddComponentParameter(21, "Value", Range.End);
+        __builder.AddComponentParameter(22, "Min", Min);
+        __builder.AddComponentParameter(23, "Max", Max);
+        __builder.AddComponentParameter(24, "Disabled", Disabled);
+        __builder.AddComponentParameter(25, "ReadOnly", ReadOnly);
+        __builder.AddComponentParameter(26, "Required", Required);
+        __builder.AddComponentParameter(27, "Changed", EventCallback.Factory.Create<DateOnly?>(this, EndAsync));
         __builder.CloseComponent();
         // Shown when the range rules fail or the base reports messages. The text is the generic
         // message followed by all messages joined with spaces.

@@ -67,7 +67,7 @@ public class HiDialogHost : HiComponentBase
     __builder.AddComponentParameter(1, "Request", request);
     __builder.AddComponentParameter(2, "Open", true);
     __builder.AddComponentParameter(3, "Execute", Execute);
-    __builder.AddComponentParameter(4, "Completed", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<LanbeZa.UI.Core.Models.DialogResult>(this, Complete));
+    __builder.AddComponentParameter(4, "Completed", EventCallback.Factory.Create<DialogResult>(this, Complete));
     // Keying by request Id makes a new request replace the HiDialog instance instead of reusing
     // the previous dialog's state.
     __builder.SetKey(request.Id);

@@ -55,9 +55,9 @@ public class HiDrawer : HiComponentBase
         // passed, so state returns only through OpenChanged.
         __builder.AddComponentParameter(3, "Request", new DialogRequest { Title = Title });
         __builder.AddComponentParameter(4, "Open", Open);
-        __builder.AddComponentParameter(5, "OpenChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, SetOpenAsync));
+        __builder.AddComponentParameter(5, "OpenChanged", EventCallback.Factory.Create<bool>(this, SetOpenAsync));
         __builder.AddComponentParameter(6, "Localization", Localization);
-        __builder.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
+        __builder.AddAttribute(7, "ChildContent", (RenderFragment)(__builder2 => {
 __builder2.AddContent(8, ChildContent);
 }));
         __builder.CloseComponent();

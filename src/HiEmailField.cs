@@ -35,7 +35,7 @@ public class HiEmailField : HiFieldBase<string>
         __builder.AddComponentParameter(4, "Required", Required);
         __builder.AddComponentParameter(5, "Errors", Messages.ToArray());
         __builder.AddComponentParameter(6, "Class", Class);
-        __builder.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
+        __builder.AddAttribute(7, "ChildContent", (RenderFragment)(__builder2 => {
 __builder2.OpenElement(8, "input");
 // Caller attributes come first so the explicit attributes below win over any with the same name.
 __builder2.AddMultipleAttributes(9, SafeAttributes);
@@ -55,7 +55,7 @@ __builder2.AddAttribute(18, "type", "email");
 __builder2.AddAttribute(19, "autocomplete", "email");
 __builder2.AddAttribute(20, "value", CurrentValueAsString);
 // onchange fires when the user commits the input, not on each keystroke.
-__builder2.AddAttribute(21, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, ChangeAsync));
+__builder2.AddAttribute(21, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeAsync));
 __builder2.CloseElement();
 }));
         __builder.CloseComponent();

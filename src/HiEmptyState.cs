@@ -74,7 +74,7 @@ public class HiEmptyState : HiStateBase
         // Without a Retry delegate the button stays disabled, so an action with no usable Href
         // renders inert. Busy is passed separately rather than folded in here.
         __builder.AddComponentParameter(30, "Disabled", (RetryAction?.Disabled ?? false) || !Retry.HasDelegate);
-        __builder.AddComponentParameter(31, "Click", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, RetryAsync));
+        __builder.AddComponentParameter(31, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, RetryAsync));
         __builder.CloseComponent();
     }
         }

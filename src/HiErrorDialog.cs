@@ -53,7 +53,7 @@ public class HiErrorDialog : HiComponentBase
         __builder.AddComponentParameter(5, "OpenChanged", OpenChanged);
         __builder.AddComponentParameter(6, "Completed", Completed);
         __builder.AddComponentParameter(7, "Execute", Execute);
-        __builder.AddAttribute(8, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
+        __builder.AddAttribute(8, "ChildContent", (RenderFragment)(__builder2 => {
 __builder2.AddContent(9, ChildContent);
 }));
         __builder.CloseComponent();

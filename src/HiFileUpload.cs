@@ -72,7 +72,7 @@ public class HiFileUpload : HiComponentBase
         __builder.OpenComponent<InputFile>(7);
         __builder.AddComponentParameter(8, "id", Id + "-input");
         __builder.AddComponentParameter(9, "class", "hi-input");
-        __builder.AddComponentParameter(10, "OnChange", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Forms.InputFileChangeEventArgs>(this, SelectAsync));
+        __builder.AddComponentParameter(10, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, SelectAsync));
         __builder.AddComponentParameter(11, "accept", Accept);
         // The native multi-select is offered only when more than one file is allowed.
         __builder.AddComponentParameter(12, "multiple", (MaxFiles > 1));
@@ -84,7 +84,7 @@ public class HiFileUpload : HiComponentBase
         __builder.AddComponentParameter(22, "Localization", Localization);
         __builder.AddComponentParameter(19, "Text", Text("Cancel"));
         __builder.AddComponentParameter(20, "Disabled", Disabled);
-        __builder.AddComponentParameter(21, "Click", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, CancelAsync));
+        __builder.AddComponentParameter(21, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, CancelAsync));
         __builder.CloseComponent();
         __builder.CloseElement();
     }

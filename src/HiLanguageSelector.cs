@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using LanbeZa.UI.Core.Models;
 
@@ -22,17 +21,17 @@ public class HiLanguageSelector : HiComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder) {
         __builder.OpenComponent<HiSelect>(0);
         __builder.AddComponentParameter(8, "Localization", Localization);
-        __builder.AddComponentParameter(1, "Id", RuntimeHelpers.TypeCheck<string?>(Id));
+        __builder.AddComponentParameter(1, "Id", Id);
         // Falls back to the localized "Language" text only when Label is null. An empty label is
         // kept as is.
-        __builder.AddComponentParameter(2, "Label", RuntimeHelpers.TypeCheck<string?>(Label ?? Text("Language")));
-        __builder.AddComponentParameter(3, "Options", RuntimeHelpers.TypeCheck<IReadOnlyList<HiSelectOption>>(Options));
-        __builder.AddComponentParameter(4, "Value", RuntimeHelpers.TypeCheck<string?>(SelectedId));
-        __builder.AddComponentParameter(5, "ValueChanged", RuntimeHelpers.TypeCheck<object>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string?>(this, SelectedIdChanged)));
-        __builder.AddComponentParameter(6, "Changed", RuntimeHelpers.TypeCheck<object>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string?>(this, Changed)));
+        __builder.AddComponentParameter(2, "Label", Label ?? Text("Language"));
+        __builder.AddComponentParameter(3, "Options", Options);
+        __builder.AddComponentParameter(4, "Value", SelectedId);
+        __builder.AddComponentParameter(5, "ValueChanged", EventCallback.Factory.Create<string?>(this, SelectedIdChanged));
+        __builder.AddComponentParameter(6, "Changed", EventCallback.Factory.Create<string?>(this, Changed));
         // The select is disabled if either Allowed is false or Disabled is true. Allowed defaults
         // to true, so only an explicit false blocks it.
-        __builder.AddComponentParameter(7, "Disabled", RuntimeHelpers.TypeCheck<bool>(!Allowed || Disabled));
+        __builder.AddComponentParameter(7, "Disabled", !Allowed || Disabled);
         __builder.CloseComponent();
     }
 }

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 
 namespace LanbeZa.UI.Blazor.Components;
@@ -22,7 +21,7 @@ public class HiLink : HiComponentBase
             __builder.AddAttribute(10, "id", Id);
             __builder.AddAttribute(11, "class", Css("hi-link"));
             __builder.AddAttribute(12, "aria-disabled", "true");
-            __builder.AddMultipleAttributes(13, RuntimeHelpers.TypeCheck<System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, object?>>>(SafeAttributes));
+            __builder.AddMultipleAttributes(13, SafeAttributes);
             __builder.AddContent(14, Text);
             __builder.AddContent(15, " ");
             __builder.AddContent(16, ChildContent);
@@ -37,7 +36,7 @@ public class HiLink : HiComponentBase
         // Href.
         __builder.AddAttribute(3, "href", SafeHref(Href));
         __builder.AddAttribute(4, "aria-label", Label);
-        __builder.AddMultipleAttributes(5, RuntimeHelpers.TypeCheck<System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, object?>>>(SafeAttributes));
+        __builder.AddMultipleAttributes(5, SafeAttributes);
         __builder.AddContent(6, Text);
         __builder.AddContent(7, " ");
         __builder.AddContent(8, ChildContent);

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using LanbeZa.UI.Core.Models;
 
@@ -20,8 +19,8 @@ public class HiList : HiComponentBase
             __builder.SetKey(item.Id);
             __builder.OpenComponent<HiLink>(3);
             __builder.AddComponentParameter(8, "Localization", Localization);
-            __builder.AddComponentParameter(4, "Href", RuntimeHelpers.TypeCheck<string?>(item.Href));
-            __builder.AddComponentParameter(5, "Text", RuntimeHelpers.TypeCheck<string?>(item.Title));
+            __builder.AddComponentParameter(4, "Href", item.Href);
+            __builder.AddComponentParameter(5, "Text", item.Title);
             __builder.CloseComponent();
             if (item.Description is not null) {
                 __builder.OpenElement(6, "p");

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using LanbeZa.UI.Core.Enums;
@@ -32,25 +31,25 @@ public class HiLoadingButton : HiComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder) {
         __builder.OpenComponent<HiButton>(0);
         __builder.AddComponentParameter(17, "Localization", Localization);
-        __builder.AddComponentParameter(1, "Id", RuntimeHelpers.TypeCheck<string?>(Id));
-        __builder.AddComponentParameter(2, "Class", RuntimeHelpers.TypeCheck<string?>(Class));
-        __builder.AddComponentParameter(3, "Text", RuntimeHelpers.TypeCheck<string?>(Text));
-        __builder.AddComponentParameter(4, "Icon", RuntimeHelpers.TypeCheck<string?>(Icon));
-        __builder.AddComponentParameter(5, "Label", RuntimeHelpers.TypeCheck<string?>(Label));
-        __builder.AddComponentParameter(6, "Href", RuntimeHelpers.TypeCheck<string?>(Href));
-        __builder.AddComponentParameter(7, "ActionId", RuntimeHelpers.TypeCheck<string?>(ActionId));
-        __builder.AddComponentParameter(8, "Type", RuntimeHelpers.TypeCheck<string?>(Type));
-        __builder.AddComponentParameter(9, "Variant", RuntimeHelpers.TypeCheck<LanbeZa.UI.Core.Enums.HiVariant>(Variant));
-        __builder.AddComponentParameter(10, "Size", RuntimeHelpers.TypeCheck<LanbeZa.UI.Core.Enums.HiSize>(Size));
-        __builder.AddComponentParameter(11, "Disabled", RuntimeHelpers.TypeCheck<bool>(Disabled));
-        __builder.AddComponentParameter(12, "Busy", RuntimeHelpers.TypeCheck<bool>(Busy));
-        __builder.AddComponentParameter(13, "Click", RuntimeHelpers.TypeCheck<object>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Click)));
+        __builder.AddComponentParameter(1, "Id", Id);
+        __builder.AddComponentParameter(2, "Class", Class);
+        __builder.AddComponentParameter(3, "Text", Text);
+        __builder.AddComponentParameter(4, "Icon", Icon);
+        __builder.AddComponentParameter(5, "Label", Label);
+        __builder.AddComponentParameter(6, "Href", Href);
+        __builder.AddComponentParameter(7, "ActionId", ActionId);
+        __builder.AddComponentParameter(8, "Type", Type);
+        __builder.AddComponentParameter(9, "Variant", Variant);
+        __builder.AddComponentParameter(10, "Size", Size);
+        __builder.AddComponentParameter(11, "Disabled", Disabled);
+        __builder.AddComponentParameter(12, "Busy", Busy);
+        __builder.AddComponentParameter(13, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, Click));
         // Extra attributes reach HiButton only through SafeAttributes, passed as its
         // AdditionalAttributes.
-        __builder.AddComponentParameter(14, "AdditionalAttributes", RuntimeHelpers.TypeCheck<System.Collections.Generic.IReadOnlyDictionary<string, object>>(SafeAttributes));
+        __builder.AddComponentParameter(14, "AdditionalAttributes", SafeAttributes);
         // ChildContent is wrapped in a new fragment, so HiButton always receives one. When
         // ChildContent is null, the wrapper renders nothing.
-        __builder.AddAttribute(15, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
+        __builder.AddAttribute(15, "ChildContent", (RenderFragment)(__builder2 => {
             __builder2.AddContent(16, ChildContent);
         }));
         __builder.CloseComponent();

@@ -1,4 +1,3 @@
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using LanbeZa.UI.Core.Security;
 using LanbeZa.UI.Core.Models;
@@ -63,22 +62,22 @@ public class HiLoadingState : HiStateBase
             if (HiUrlPolicy.IsSafeLink(RetryAction?.Href)) {
                 __builder.OpenComponent<HiLink>(23);
                 __builder.AddComponentParameter(35, "Localization", Localization);
-                __builder.AddComponentParameter(24, "Href", RuntimeHelpers.TypeCheck<string?>(RetryAction!.Href));
-                __builder.AddComponentParameter(25, "Text", RuntimeHelpers.TypeCheck<string?>(RetryAction.Label));
+                __builder.AddComponentParameter(24, "Href", RetryAction!.Href);
+                __builder.AddComponentParameter(25, "Text", RetryAction.Label);
                 // On the link path, Busy and Retrying disable the link. The button path instead
                 // passes them as Busy.
-                __builder.AddComponentParameter(26, "Disabled", RuntimeHelpers.TypeCheck<bool>(Busy || Retrying || RetryAction.Disabled));
+                __builder.AddComponentParameter(26, "Disabled", Busy || Retrying || RetryAction.Disabled);
                 __builder.CloseComponent();
             }
             else {
                 __builder.OpenComponent<HiLoadingButton>(27);
                 __builder.AddComponentParameter(36, "Localization", Localization);
-                __builder.AddComponentParameter(28, "Text", RuntimeHelpers.TypeCheck<string?>(RetryAction?.Label ?? Text("Retry")));
-                __builder.AddComponentParameter(29, "Busy", RuntimeHelpers.TypeCheck<bool>(Busy || Retrying));
+                __builder.AddComponentParameter(28, "Text", RetryAction?.Label ?? Text("Retry"));
+                __builder.AddComponentParameter(29, "Busy", Busy || Retrying);
                 // With no Retry delegate the button still shows but stays disabled. This happens,
                 // for example, when a RetryAction has no accepted Href.
-                __builder.AddComponentParameter(30, "Disabled", RuntimeHelpers.TypeCheck<bool>((RetryAction?.Disabled ?? false) || !Retry.HasDelegate));
-                __builder.AddComponentParameter(31, "Click", RuntimeHelpers.TypeCheck<object>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, RetryAsync)));
+                __builder.AddComponentParameter(30, "Disabled", (RetryAction?.Disabled ?? false) || !Retry.HasDelegate);
+                __builder.AddComponentParameter(31, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, RetryAsync));
                 __builder.CloseComponent();
             }
         }

@@ -11,7 +11,7 @@ public class HiNotificationBell : HiComponentBase
     [Parameter] public EventCallback<string> Read { get; set; }
 
     private bool _open;
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
         __builder.AddAttribute(1, "class", "hi-notification-bell");

@@ -10,7 +10,7 @@ public class HiNotificationItem : HiComponentBase
     [Parameter] public NotificationItem Item { get; set; } = new();
     [Parameter] public EventCallback<string> Read { get; set; }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "article");
         __builder.AddAttribute(1, "id", Id);

@@ -9,7 +9,7 @@ public class HiNotificationPanel : HiComponentBase
     [Parameter] public int UnreadCount { get; set; }
     [Parameter] public EventCallback<string> Read { get; set; }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "section");
         __builder.AddAttribute(1, "id", Id);

@@ -59,7 +59,7 @@ public class HiNumericField : HiFieldBase<decimal?>
             throw new ArgumentException("Minimum must not exceed maximum.");
     }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
         __builder.AddComponentParameter(24, "Localization", Localization);

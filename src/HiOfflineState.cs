@@ -11,7 +11,7 @@ public class HiOfflineState : HiStateBase
     protected override string TitleKey => "OfflineState";
     protected override string Role => "status";
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "section");
         __builder.AddAttribute(1, "id", Id);

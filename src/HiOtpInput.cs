@@ -29,7 +29,7 @@ public class HiOtpInput : HiFieldBase<string>
         return false;
     }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
         __builder.AddComponentParameter(23, "Localization", Localization);

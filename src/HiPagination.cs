@@ -30,7 +30,7 @@ public class HiPagination : HiComponentBase
         ? Changed.InvokeAsync(Query with { Page = Query.Page + 1, Cursor = NextCursor })
         : Task.CompletedTask;
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "nav");
         __builder.AddAttribute(1, "class", "hi-pagination");

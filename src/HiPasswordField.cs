@@ -26,22 +26,22 @@ bool _revealed;
 /// </summary>
 protected override bool TryParseValueFromString(string? value,out string? result,[NotNullWhen(false)]out string? validationErrorMessage){result=value;validationErrorMessage=null;return true;}
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     {
-        __builder.OpenComponent<global::LanbeZa.UI.Blazor.Components.HiFormField>(0);
+        __builder.OpenComponent<HiFormField>(0);
         __builder.AddComponentParameter(31, "Localization", Localization);
-        __builder.AddComponentParameter(1, "InputId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Id));
-        __builder.AddComponentParameter(2, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Label));
-        __builder.AddComponentParameter(3, "Hint", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Hint));
-        __builder.AddComponentParameter(4, "Required", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(Required));
+        __builder.AddComponentParameter(1, "InputId", Id);
+        __builder.AddComponentParameter(2, "Label", Label);
+        __builder.AddComponentParameter(3, "Hint", Hint);
+        __builder.AddComponentParameter(4, "Required", Required);
         // ToArray takes a fresh snapshot of the current messages for each render.
-        __builder.AddComponentParameter(5, "Errors", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.IReadOnlyList<System.String>>((System.Collections.Generic.IReadOnlyList<string>)Messages.ToArray() ));
-        __builder.AddComponentParameter(6, "Class", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Class));
-        __builder.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+        __builder.AddComponentParameter(5, "Errors", Messages.ToArray());
+        __builder.AddComponentParameter(6, "Class", Class);
+        __builder.AddAttribute(7, "ChildContent", (RenderFragment)((__builder2) => {
             __builder2.OpenElement(8, "input");
             // Splatted attributes come first so that the explicit attributes below win on any name
             // clash.
-            __builder2.AddMultipleAttributes(9, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<System.String,System.Object>>>(SafeAttributes));
+            __builder2.AddMultipleAttributes(9, SafeAttributes);
             __builder2.AddAttribute(10, "id", Id);
             __builder2.AddAttribute(11, "name", FieldName);
             __builder2.AddAttribute(12, "class", "hi-input " + CssClass);
@@ -56,7 +56,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
             __builder2.AddAttribute(19, "autocomplete", AutoComplete);
             __builder2.AddAttribute(20, "value", CurrentValueAsString);
             // Binding fires on change, such as leaving the field, not on every keystroke.
-            __builder2.AddAttribute(21, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, ChangeAsync));
+            __builder2.AddAttribute(21, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeAsync));
             __builder2.CloseElement();
             __builder2.AddMarkupContent(22, "\r\n");
             __builder2.OpenElement(23, "button");
@@ -68,7 +68,7 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
             __builder2.AddAttribute(28, "aria-pressed", _revealed.ToString().ToLowerInvariant());
             // The handler only flips the flag. The EventCallback re-renders this component, which
             // swaps the input type and button text.
-            __builder2.AddAttribute(29, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => _revealed=!_revealed));
+            __builder2.AddAttribute(29, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _revealed=!_revealed));
             __builder2.AddContent(30, Text(_revealed ? nameof(CoreText.HidePassword) : nameof(CoreText.ShowPassword)));
             __builder2.CloseElement();
         }

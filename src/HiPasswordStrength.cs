@@ -21,7 +21,7 @@ public string? Description{get;set;}
 /// </summary>
 protected override void OnParametersSet(){if(Maximum<1||Score<0||Score>Maximum)throw new ArgumentOutOfRangeException(nameof(Score));}
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     __builder.OpenElement(0, "div");
     __builder.AddAttribute(1, "id", Id);
     __builder.AddAttribute(2, "class", Css("hi-password-strength"));

@@ -13,7 +13,7 @@ public RenderFragment? ChildContent{get;set;}
 [Parameter]
 public RenderFragment? NotAllowed{get;set;}
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     if(Allowed){
         __builder.AddContent(0, ChildContent);}
     else{

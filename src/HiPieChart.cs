@@ -8,7 +8,7 @@ namespace LanbeZa.UI.Blazor.Components;
 /// </summary>
 public class HiPieChart : HiChartBase{protected override HiChartKind Kind=>HiChartKind.Pie;
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     __builder.OpenElement(0, "figure");
     __builder.AddAttribute(1, "id", Id);
     __builder.AddAttribute(2, "class", Css("hi-chart"));

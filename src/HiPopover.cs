@@ -41,7 +41,7 @@ if(_controller is not null)await _controller.InvokeVoidAsync("update",Open);
 public override async ValueTask DisposeAsync(){if(_controller is not null)try{await _controller.InvokeVoidAsync("destroy");await _controller.DisposeAsync();}catch(JSDisconnectedException){}
 _reference?.Dispose();await base.DisposeAsync();}
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     __builder.OpenElement(0, "div");
     __builder.AddAttribute(1, "id", Id);
     __builder.AddAttribute(2, "class", Css("hi-popover-container"));

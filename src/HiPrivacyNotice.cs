@@ -12,7 +12,7 @@ public string Content{get;set;}=string.Empty;
 [Parameter]
 public HiLinkItem? PrivacyLink{get;set;}
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     __builder.OpenElement(0, "aside");
     __builder.AddAttribute(1, "class", "hi-privacy-notice");
     // Added as text, so any markup in Content is encoded, not rendered.
@@ -20,10 +20,10 @@ protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Renderin
     // The link renders only when PrivacyLink is set.
     if(PrivacyLink is not null){
         {
-            __builder.OpenComponent<global::LanbeZa.UI.Blazor.Components.HiLink>(3);
+            __builder.OpenComponent<HiLink>(3);
             __builder.AddComponentParameter(6, "Localization", Localization);
-            __builder.AddComponentParameter(4, "Href", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(PrivacyLink.Href));
-            __builder.AddComponentParameter(5, "Text", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(PrivacyLink.Label));
+            __builder.AddComponentParameter(4, "Href", PrivacyLink.Href);
+            __builder.AddComponentParameter(5, "Text", PrivacyLink.Label);
             __builder.CloseComponent();
         }
     }

@@ -26,11 +26,11 @@ double VisualValue=>Math.Clamp(Value-Min,0,Range);
 /// </summary>
 protected override void OnParametersSet(){if(!double.IsFinite(Min)||!double.IsFinite(Max)||!double.IsFinite(Value)||Max<=Min)throw new ArgumentOutOfRangeException(nameof(Max),"A finite increasing range is required.");}
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     __builder.OpenElement(0, "div");
     __builder.AddAttribute(1, "id", Id);
     __builder.AddAttribute(2, "class", Css("hi-progress"));
-    __builder.AddMultipleAttributes(3, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<System.String,System.Object>>>(SafeAttributes));
+    __builder.AddMultipleAttributes(3, SafeAttributes);
     __builder.OpenElement(4, "label");
     __builder.AddAttribute(5, "for", (Id+"-progress"));
     __builder.AddContent(6, Label);

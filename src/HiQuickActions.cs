@@ -20,24 +20,24 @@ public RenderFragment? ChildContent{get;set;}
 [Parameter]
 public RenderFragment? Actions{get;set;}
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     {
-        __builder.OpenComponent<global::LanbeZa.UI.Blazor.Components.HiCard>(0);
+        __builder.OpenComponent<HiCard>(0);
         __builder.AddComponentParameter(12, "Localization", Localization);
-        __builder.AddComponentParameter(1, "Id", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Id));
-        __builder.AddComponentParameter(2, "Class", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Class));
-        __builder.AddComponentParameter(3, "Title", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Title));
-        __builder.AddComponentParameter(4, "Description", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Description));
-        __builder.AddComponentParameter(5, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icon));
-        __builder.AddComponentParameter(6, "Href", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Href));
-        __builder.AddComponentParameter(7, "Status", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Status));
-        __builder.AddComponentParameter(8, "Actions", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.RenderFragment>(Actions));
+        __builder.AddComponentParameter(1, "Id", Id);
+        __builder.AddComponentParameter(2, "Class", Class);
+        __builder.AddComponentParameter(3, "Title", Title);
+        __builder.AddComponentParameter(4, "Description", Description);
+        __builder.AddComponentParameter(5, "Icon", Icon);
+        __builder.AddComponentParameter(6, "Href", Href);
+        __builder.AddComponentParameter(7, "Status", Status);
+        __builder.AddComponentParameter(8, "Actions", Actions);
         // Filtered extra attributes are handed to HiCard as a parameter, and HiCard decides where
         // they land.
-        __builder.AddComponentParameter(9, "AdditionalAttributes", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.IReadOnlyDictionary<System.String,System.Object>>(SafeAttributes));
+        __builder.AddComponentParameter(9, "AdditionalAttributes", SafeAttributes);
         // ChildContent is wrapped in a new fragment. A null ChildContent renders nothing inside
         // the card.
-        __builder.AddAttribute(10, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+        __builder.AddAttribute(10, "ChildContent", (RenderFragment)((__builder2) => {
             __builder2.AddContent(11, ChildContent);
         }
         ));

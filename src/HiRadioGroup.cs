@@ -20,19 +20,19 @@ Task SelectAsync(ChangeEventArgs args)
 =>Options.Any(x=>!x.Disabled&&x.Id==args.Value?.ToString())?ChangeAsync(args):Task.CompletedTask;
 protected override bool TryParseValueFromString(string? value,out string? result,[NotNullWhen(false)]out string? validationErrorMessage){result=value;validationErrorMessage=null;return true;}
 
-protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
+protected override void BuildRenderTree(RenderTreeBuilder __builder) {
     {
-        __builder.OpenComponent<global::LanbeZa.UI.Blazor.Components.HiFormField>(0);
+        __builder.OpenComponent<HiFormField>(0);
         __builder.AddComponentParameter(26, "Localization", Localization);
-        __builder.AddComponentParameter(1, "InputId", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Id));
+        __builder.AddComponentParameter(1, "InputId", Id);
         // No label is passed to the form field because Label is rendered as the fieldset legend
         // below.
-        __builder.AddComponentParameter(2, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(default));
-        __builder.AddComponentParameter(3, "Hint", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Hint));
-        __builder.AddComponentParameter(4, "Required", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(Required));
-        __builder.AddComponentParameter(5, "Errors", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.IReadOnlyList<System.String>>((System.Collections.Generic.IReadOnlyList<string>)Messages.ToArray() ));
-        __builder.AddComponentParameter(6, "Class", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Class));
-        __builder.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+        __builder.AddComponentParameter(2, "Label", null);
+        __builder.AddComponentParameter(3, "Hint", Hint);
+        __builder.AddComponentParameter(4, "Required", Required);
+        __builder.AddComponentParameter(5, "Errors", Messages.ToArray());
+        __builder.AddComponentParameter(6, "Class", Class);
+        __builder.AddAttribute(7, "ChildContent", (RenderFragment)((__builder2) => {
             __builder2.OpenElement(8, "fieldset");
             __builder2.AddAttribute(9, "id", Id);
             __builder2.AddAttribute(10, "class", "hi-radio-group");
@@ -56,7 +56,7 @@ __builder2.AddAttribute(20, "type", "radio");
 __builder2.AddAttribute(21, "value", (option.Id));
 __builder2.AddAttribute(22, "checked", CurrentValue==option.Id);
 __builder2.AddAttribute(23, "disabled", option.Disabled);
-__builder2.AddAttribute(24, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, SelectAsync));
+__builder2.AddAttribute(24, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, SelectAsync));
 __builder2.CloseElement();
 __builder2.AddContent(25, option.Label);
 __builder2.CloseElement();}

@@ -11,7 +11,7 @@ public class HiRichTextEditor : HiEditorBase
     /// </summary>
     protected override string EditorKind => "rich";
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
         __builder.AddAttribute(1, "id", Id + "-root");
@@ -26,14 +26,14 @@ public class HiRichTextEditor : HiEditorBase
         __builder.AddAttribute(8, "data-hi-editor-unavailable", Text("EditorUnavailable"));
         __builder.AddAttribute(9, "data-hi-editor-invalid", Text("EditorInvalid"));
         __builder.AddAttribute(10, "data-hi-editor-kind", "rich");
-        __builder.OpenComponent<Components.HiFormField>(11);
+        __builder.OpenComponent<HiFormField>(11);
         __builder.AddComponentParameter(37, "Localization", Localization);
         __builder.AddComponentParameter(12, "InputId", Id);
         __builder.AddComponentParameter(13, "Label", Label);
         __builder.AddComponentParameter(14, "Hint", Hint);
         __builder.AddComponentParameter(15, "Required", Required);
         __builder.AddComponentParameter(16, "Errors", Messages.ToArray());
-        __builder.AddAttribute(17, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 =>
+        __builder.AddAttribute(17, "ChildContent", (RenderFragment)(__builder2 =>
         {
             // The plain textarea is the named form input and the editor until the script module
             // hides it and reveals its own editor in the surface below.

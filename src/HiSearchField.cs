@@ -52,7 +52,7 @@ public class HiSearchField : HiFieldBase<string>
         result = value; validationErrorMessage = null; return true;
     }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
         __builder.AddComponentParameter(22, "Localization", Localization);

@@ -24,7 +24,7 @@ public class HiSelect : HiFieldBase<string>
         result = value; validationErrorMessage = null; return true;
     }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HiFormField>(0);
         __builder.AddComponentParameter(24, "Localization", Localization);

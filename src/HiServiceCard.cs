@@ -36,9 +36,9 @@ public class HiServiceCard : HiComponentBase
     /// <summary>
     /// Passes every parameter through to HiCard unchanged, without checking Icon or Href itself.
     /// </summary>
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
-        __builder.OpenComponent<Components.HiCard>(0);
+        __builder.OpenComponent<HiCard>(0);
         __builder.AddComponentParameter(12, "Localization", Localization);
         __builder.AddComponentParameter(1, "Id", Id);
         __builder.AddComponentParameter(2, "Class", Class);

@@ -10,7 +10,7 @@ public class HiSessionExpired : HiStateBase
     protected override string TitleKey => "SessionExpired";
     protected override string Role => "alert";
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "section");
         __builder.AddAttribute(1, "id", Id);
@@ -63,7 +63,7 @@ public class HiSessionExpired : HiStateBase
             // rendered.
             if (HiUrlPolicy.IsSafeLink(RetryAction?.Href))
             {
-                __builder.OpenComponent<Components.HiLink>(23);
+                __builder.OpenComponent<HiLink>(23);
                 __builder.AddComponentParameter(35, "Localization", Localization);
                 __builder.AddComponentParameter(24, "Href", RetryAction!.Href);
                 __builder.AddComponentParameter(25, "Text", RetryAction.Label);
@@ -72,7 +72,7 @@ public class HiSessionExpired : HiStateBase
             }
             else
             {
-                __builder.OpenComponent<Components.HiLoadingButton>(27);
+                __builder.OpenComponent<HiLoadingButton>(27);
                 __builder.AddComponentParameter(36, "Localization", Localization);
                 __builder.AddComponentParameter(28, "Text", RetryAction?.Label ?? Text("Retry"));
                 __builder.AddComponentParameter(29, "Busy", Busy || Retrying);

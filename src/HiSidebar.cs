@@ -25,7 +25,7 @@ public class HiSidebar : HiComponentBase
     /// <summary>Gets or sets custom content rendered before navigation.</summary>
     [Parameter] public RenderFragment? ChildContent { get; set; }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "aside");
         __builder.AddAttribute(1, "id", Id);
@@ -36,7 +36,7 @@ public class HiSidebar : HiComponentBase
         // The logo renders only when branding options are supplied.
         if (Branding != null)
         {
-            __builder.OpenComponent<Components.HiBrandLogo>(4);
+            __builder.OpenComponent<HiBrandLogo>(4);
             __builder.AddComponentParameter(11, "Localization", Localization);
             __builder.AddComponentParameter(5, "Branding", Branding);
             __builder.CloseComponent();
@@ -44,7 +44,7 @@ public class HiSidebar : HiComponentBase
         __builder.AddContent(6, ChildContent);
         __builder.AddMarkupContent(7, "\r\n  ");
         // Items and Label go unchanged to HiNavMenu, which renders the navigation landmark.
-        __builder.OpenComponent<Components.HiNavMenu>(8);
+        __builder.OpenComponent<HiNavMenu>(8);
         __builder.AddComponentParameter(12, "Localization", Localization);
         __builder.AddComponentParameter(9, "Items", Items);
         __builder.AddComponentParameter(10, "Label", Label);

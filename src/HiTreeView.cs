@@ -137,7 +137,7 @@ public class HiTreeView : HiComponentBase
         }
         await base.DisposeAsync();
     }
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
         __builder.AddAttribute(1, "id", Id);

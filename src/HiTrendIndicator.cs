@@ -8,7 +8,7 @@ public class HiTrendIndicator : HiComponentBase
     [Parameter] public string? TrendText { get; set; }
     [Parameter] public HiTrendDirection TrendDirection { get; set; }
     [Parameter] public HiTrendEvaluation Evaluation { get; set; }
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "span");
         __builder.AddAttribute(1, "id", Id);

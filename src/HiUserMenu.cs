@@ -10,7 +10,7 @@ public class HiUserMenu : HiComponentBase
     [Parameter] public IReadOnlyList<HiActionItem> Options { get; set; } = [];
     [Parameter] public EventCallback<string> Changed { get; set; }
     [Parameter] public bool Allowed { get; set; } = true;
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
         __builder.AddAttribute(1, "class", "hi-user-menu");

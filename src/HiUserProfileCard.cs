@@ -8,7 +8,7 @@ public class HiUserProfileCard : HiComponentBase
     [Parameter] public UserPresentation User { get; set; } = new();
     [Parameter] public TenantPresentation? Tenant { get; set; }
     [Parameter] public RenderFragment? ChildContent { get; set; }
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         // The title is the user's display name. The body renders the avatar, the optional tenant
         // name, then caller content, in that order.

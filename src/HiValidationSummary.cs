@@ -45,7 +45,7 @@ public class HiValidationSummary : HiComponentBase
         if (_subscribed is not null) _subscribed.OnValidationRequested -= Requested;
         await base.DisposeAsync();
     }
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
         __builder.AddAttribute(1, "id", Id);
@@ -54,7 +54,7 @@ public class HiValidationSummary : HiComponentBase
         // tabindex -1 lets script focus the div without adding it to the tab order.
         __builder.AddAttribute(4, "tabindex", "-1");
         __builder.AddAttribute(5, "aria-label", Label ?? Text("ValidationSummary"));
-        if (EditContext is not null) { __builder.OpenComponent<Microsoft.AspNetCore.Components.Forms.ValidationSummary>(6); __builder.CloseComponent(); }
+        if (EditContext is not null) { __builder.OpenComponent<ValidationSummary>(6); __builder.CloseComponent(); }
         if (Errors.Count > 0)
         {
             __builder.OpenElement(7, "ul");
