@@ -6,7 +6,6 @@ public class ButtonTests : BunitContext
 {
     private static readonly HiActionItem[] Items = [new() { Id = "edit", Label = "Edit" }, new() { Id = "delete", Label = "Delete", Disabled = true }];
 
-    // Job 1
     [Fact]
     public async Task ButtonRunsClickOnceWhileRunning()
     {
@@ -33,7 +32,6 @@ public class ButtonTests : BunitContext
         Assert.Equal("b", selected);
     }
 
-    // Job 1
     [Fact]
     public void ButtonsRefuseMissingNamesAndForeignTypes()
     {
@@ -42,7 +40,6 @@ public class ButtonTests : BunitContext
         Assert.Throws<ArgumentException>(() => Render<HiIconButton>(p => p.Add(x => x.Label, " ").Add(x => x.Text, "X")));
     }
 
-    // Job 2
     [Fact]
     public void MenusRaiseTheChosenItemId()
     {
@@ -67,7 +64,6 @@ public class ButtonTests : BunitContext
         Assert.Equal("user:edit", chosen);
     }
 
-    // Job 2
     [Fact]
     public void BusyOrDisabledMenusIgnoreChoices()
     {
@@ -82,7 +78,6 @@ public class ButtonTests : BunitContext
         Assert.Empty(user.FindAll("li"));
     }
 
-    // Job 3
     [Fact]
     public void CopyShowsTheResultAndRaisesCopied()
     {

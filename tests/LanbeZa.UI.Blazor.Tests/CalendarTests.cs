@@ -12,7 +12,6 @@ public class CalendarTests : BunitContext
             more?.Invoke(p);
         });
 
-    // Job 29
     [Fact]
     public void WeekCalendarGroupsByLocalDayNavigatesAndSelects()
     {
@@ -53,7 +52,6 @@ public class CalendarTests : BunitContext
         Assert.Throws<ArgumentException>(() => Calendar(this, [item, item]));
     }
 
-    // Job 30
     [Fact]
     public async Task SplitPanelResizesWithinBoundsAndGoesBack()
     {

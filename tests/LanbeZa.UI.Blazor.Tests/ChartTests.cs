@@ -15,7 +15,6 @@ public class ChartTests : BunitContext
         _created.Mode = JSRuntimeMode.Loose;
     }
 
-    // Job 27
     [Fact]
     public void ChartsDrawOnCanvasWithADataTableAndRefuseAnInvalidModel()
     {
@@ -32,7 +31,7 @@ public class ChartTests : BunitContext
         Assert.Equal(8, _module.Invocations["createChart"].Count);
     }
 
-    // Job 27: a model passed while the chart's module is still loading
+    // A model passed while the chart's module is still loading
     [Fact]
     public void ChartCreatedOnceTakesAModelPassedDuringCreation()
     {

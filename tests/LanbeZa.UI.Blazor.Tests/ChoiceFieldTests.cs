@@ -8,7 +8,6 @@ public class ChoiceFieldTests : BunitContext
     private static readonly HiSelectOption[] Options =
         [new() { Id = "a", Label = "Alpha" }, new() { Id = "b", Label = "Beta", Disabled = true }, new() { Id = "c", Label = "Berlin" }];
 
-    // Job 13
     [Fact]
     public void ChoiceFieldsTakeOnlyEnabledOptions()
     {
@@ -53,7 +52,6 @@ public class ChoiceFieldTests : BunitContext
         Assert.Equal(("a", "a"), (tenant, tenantChanged));
     }
 
-    // Job 14
     [Fact]
     public async Task AutocompleteFiltersKeysAndSelects()
     {
@@ -96,7 +94,6 @@ public class ChoiceFieldTests : BunitContext
         Assert.Equal("The action failed. Please try again.", failing.Find("[role=status]").TextContent);
     }
 
-    // Job 15
     [Fact]
     public void ThemeSelectorSetsThemeAndRaisesChanged()
     {

@@ -29,7 +29,6 @@ public class DataGridTests : BunitContext
 
     private static string[] Rows(IRenderedComponent<HiDataGrid<string>> grid) => grid.FindAll("tr[data-hi-row]").Select(r => r.GetAttribute("data-hi-row")!).ToArray();
 
-    // Job 26
     [Fact]
     public async Task DataGridSortsPagesFiltersSelectsAndRetries()
     {

@@ -4,7 +4,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class DateTimeTests : BunitContext
 {
-    // Job 17
     [Fact]
     public void DateAndTimeFieldsKeepBoundsAndResolveZoneTimes()
     {
@@ -63,7 +62,7 @@ public class DateTimeTests : BunitContext
         }
     }
 
-    // Job 17: bad settings are refused
+    // Bad settings are refused
     [Fact]
     public void DateTimeFieldsRefuseBadSettings()
     {

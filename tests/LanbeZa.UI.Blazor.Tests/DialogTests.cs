@@ -4,7 +4,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class DialogTests : BunitContext
 {
-    // Job 21
     [Fact]
     public async Task DialogsRunActionsRefuseAndDismiss()
     {
@@ -59,7 +58,6 @@ public class DialogTests : BunitContext
         Assert.Throws<ArgumentException>(() => Render<HiDrawer>(p => p.Add(x => x.Position, "left")));
     }
 
-    // Job 22
     [Fact]
     public void WizardValidatesStepsAndCompletes()
     {
@@ -85,7 +83,6 @@ public class DialogTests : BunitContext
         Assert.Equal(["completed", "open False"], events);
     }
 
-    // Job 23
     [Fact]
     public async Task DialogHostShowsTheServiceQueue()
     {

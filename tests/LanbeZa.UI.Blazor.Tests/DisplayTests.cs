@@ -2,7 +2,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class DisplayTests : BunitContext
 {
-    // Job 7
     [Fact]
     public void CardsShowTitlesMetricsAndTrends()
     {
@@ -29,7 +28,6 @@ public class DisplayTests : BunitContext
         Assert.Equal("Contoso", profile.Find("article > p").TextContent);
     }
 
-    // Job 8
     [Fact]
     public void BadgesAndAvatarsShowTheirPeople()
     {
@@ -50,7 +48,6 @@ public class DisplayTests : BunitContext
         Assert.Throws<ArgumentOutOfRangeException>(() => Render<HiAvatarGroup>(p => p.Add(x => x.MaxVisible, 0)));
     }
 
-    // Job 11
     [Fact]
     public void ProgressShowsValuesWithinTheirRange()
     {
@@ -66,7 +63,6 @@ public class DisplayTests : BunitContext
         Assert.Equal("No data", Render<HiPasswordStrength>().Find("span").TextContent);
     }
 
-    // Job 11
     [Fact]
     public void ProgressRefusesInvalidRanges()
     {

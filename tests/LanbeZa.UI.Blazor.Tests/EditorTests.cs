@@ -2,7 +2,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class EditorTests : BunitContext
 {
-    // Job 19
     [Fact]
     public async Task EditorsSendStateAndTakeEditsWithinTheLimit()
     {
@@ -31,7 +30,7 @@ public class EditorTests : BunitContext
         Assert.Equal("<b>hi</b>", rich);
     }
 
-    // Job 19: edits are ignored while read-only
+    // Edits are ignored while read-only
     [Fact]
     public async Task EditorIgnoresEditsWhileReadOnly()
     {

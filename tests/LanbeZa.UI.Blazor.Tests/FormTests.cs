@@ -8,7 +8,6 @@ public class FormTests : BunitContext
 {
     private sealed class Model { [Required] public string? Name { get; set; } }
 
-    // Job 18
     [Fact]
     public void ValidationSummaryListsErrorsAndTakesFocusOnlyWhenInvalid()
     {
@@ -33,7 +32,6 @@ public class FormTests : BunitContext
         Assert.Single(module.Invocations["focusElement"]);
     }
 
-    // Job 20
     [Fact]
     public void FileUploadKeepsCountAndSizeLimitsAndCancels()
     {
@@ -56,7 +54,7 @@ public class FormTests : BunitContext
         Assert.Equal(1, cancelled);
     }
 
-    // Job 20: refusals (bad limits, a disabled upload)
+    // Refusals (bad limits, a disabled upload)
     [Fact]
     public void FileUploadRefusesBadLimitsAndIgnoresDisabledSelection()
     {

@@ -10,7 +10,6 @@ public class IdentityTests : BunitContext
         _module.SetupVoid("focusElement", _ => true);
     }
 
-    // Job 32
     [Fact]
     public void AccountFormsValidateSubmitAndClearSecrets()
     {
@@ -79,7 +78,6 @@ public class IdentityTests : BunitContext
         Assert.Equal((1, ""), (back, signIn.TotpCode));
     }
 
-    // Job 33
     [Fact]
     public void PermissionViewShowsOnlyWhatIsAllowed()
     {

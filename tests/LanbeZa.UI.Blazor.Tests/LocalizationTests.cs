@@ -11,7 +11,6 @@ public class LocalizationTests : BunitContext
 
     sealed record Event(string Key, DateTimeOffset? Start);
 
-    // Job 34
     [Fact]
     public void CallerTextsReplaceBuiltInTextsElseEnglishShows()
     {

@@ -7,7 +7,6 @@ public class NavigationTests : BunitContext
 {
     private const string Unsafe = "javascript:alert(1)";
 
-    // Job 4
     [Fact]
     public void LinksAndListsDropUnsafeHrefs()
     {
@@ -24,7 +23,6 @@ public class NavigationTests : BunitContext
         Assert.Equal("Terms", footer.Find("footer").TextContent);
     }
 
-    // Job 5
     [Fact]
     public void SidebarRendersBrandAndNavigation()
     {
@@ -50,7 +48,6 @@ public class NavigationTests : BunitContext
         Assert.Equal("New", header.Find(".hi-page-actions").TextContent);
     }
 
-    // Job 6
     [Fact]
     public void TabsSelectAndSkipDisabledTabsByKey()
     {

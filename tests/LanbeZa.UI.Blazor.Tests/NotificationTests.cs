@@ -2,7 +2,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class NotificationTests : BunitContext
 {
-    // Job 31
     [Fact]
     public void NotificationsShowUnreadAndRaiseRead()
     {

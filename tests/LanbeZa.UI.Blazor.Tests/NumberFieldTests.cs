@@ -6,7 +6,6 @@ public class NumberFieldTests : BunitContext
 {
     private sealed class Model { public decimal? Amount { get; set; } }
 
-    // Job 16
     [Fact]
     public void NumberFieldsKeepBoundsAndRefuseInvalidText()
     {
@@ -36,7 +35,7 @@ public class NumberFieldTests : BunitContext
         Assert.Equal(3m, level);
     }
 
-    // Job 16: a minimum above the maximum is refused
+    // A minimum above the maximum is refused
     [Fact]
     public void NumberFieldsRefuseMinAboveMax()
     {

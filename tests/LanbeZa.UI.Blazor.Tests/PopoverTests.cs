@@ -4,7 +4,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class PopoverTests : BunitContext
 {
-    // Job 25
     [Fact]
     public async Task PopoverFollowsOpenAndTooltipShowsAndHides()
     {

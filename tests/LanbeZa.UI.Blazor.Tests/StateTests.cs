@@ -2,7 +2,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class StateTests : BunitContext
 {
-    // Job 9
     [Fact]
     public void BannersAnnounceAndDismiss()
     {
@@ -24,7 +23,6 @@ public class StateTests : BunitContext
         Assert.Equal("/privacy", notice.Find("a").GetAttribute("href"));
     }
 
-    // Job 10
     [Fact]
     public void StatesShowTheirTitlesAndRetry()
     {
@@ -45,7 +43,6 @@ public class StateTests : BunitContext
         Assert.Empty(expired.FindAll("p[role=alert]"));
     }
 
-    // Job 10
     [Fact]
     public async Task RetryIsIgnoredWhileBusyOrRunning()
     {

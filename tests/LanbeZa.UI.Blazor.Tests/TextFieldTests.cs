@@ -4,7 +4,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class TextFieldTests : BunitContext
 {
-    // Job 12
     [Fact]
     public void TextFieldsBindCountAndDebounce()
     {
@@ -40,7 +39,7 @@ public class TextFieldTests : BunitContext
         Assert.Equal("123456", code);
     }
 
-    // Job 12: refusals (blank label, read-only, non-digit code)
+    // Refusals (blank label, read-only, non-digit code)
     [Fact]
     public void TextFieldsRefuseBlankLabelReadOnlyEditsAndNonDigitCodes()
     {

@@ -5,7 +5,6 @@ namespace LanbeZa.UI.Blazor.Tests;
 
 public class ToastTests : BunitContext
 {
-    // Job 24
     [Fact]
     public async Task ToastHostShowsRepeatsPausesExpiresAndOverflows()
     {

@@ -10,7 +10,6 @@ public class TreeTests : BunitContext
         new() { Key = "q", Label = "Leaf", Value = "2" },
     ];
 
-    // Job 28
     [Fact]
     public void KeyValueViewsAndTreeShowItemsExpandAndActivate()
     {
